@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class Boat : MonoBehaviour {
+
+	[SerializeField]
+	private int speed;
+	[SerializeField]
+	private int durability;
+	[SerializeField]
+	private int handling;
+
+	[SerializeField]
+	private string boatID;
+	public string BoatID{
+		get{ return boatID;}
+	}
+
+	/// <summary>
+	/// Returns a new array in the order speed, durability, handling.
+	/// </summary>
+	public float[] GetStatistics(){
+		float[] dub = {speed, durability, handling};
+		return dub;
+	}
+}

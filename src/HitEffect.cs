@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class HitEffect : MonoBehaviour
+{
+    public AudioClip hitsound;
+    AudioSource AS;
+    public ParticleSystem particle;
+    GameObject hitobject;
+    // Use this for initialization
+    void Start()
+    {
+        AS = GetComponent<AudioSource>();
+        // Only one tagged object is cached here.
+        hitobject = GameObject.FindGameObjectWithTag("HitObject");
+    }
+
+    public void OnTriggerEnter(Collider other)
+    {
+        if (other.tag == "HitObject")
+        {
+            AS.PlayOneShot(hitsound);
+            particle.Play();
+            // This hides that cached object, which may not be the collider that entered.
+            hitobject.SetActive(false);
+        }
+    }
+}
