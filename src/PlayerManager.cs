@@ -1638,9 +1638,11 @@ public class PlayerManager : MonoBehaviour
 	}
 	public void SetArrowSlidePlatform()
 	{
+		arrowComponent.At_Top = true;
 	}
 
 	public void SetArrowGround()
 	{
+		arrowComponent.At_Top = false;
 	}
 }

@@ -18,5 +18,9 @@ public class QuickFXPool : MonoBehaviour
 
     public void PlayFX(Transform playPos)
     {
+        ParticleSystem fx = FXPool[currentIndex];
+        currentIndex = (currentIndex + 1) % FXPool.Length;
+        fx.transform.position = playPos.position;
+        fx.Play();
     }
 }

@@ -42,6 +42,7 @@ public class TCS_Error : MonoBehaviour
         content.SetActive(true);
 
         infoText.text = info;
+        StartCoroutine(Close());
     }
 
     IEnumerator Close()

@@ -119,6 +119,7 @@ namespace WelbeVel.SpinTheWheel
         protected virtual void ItemClaimed(int item)
         {
             this.SpinCount -= 1;
+            this._lastGenerateItem = item;
             // Clearing the pick lets the next spin roll anew.
             this._generateItem = -1;
             Save();

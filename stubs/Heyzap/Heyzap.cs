@@ -1,0 +1,176 @@
+// Stand-in for the Heyzap ads SDK (Heyzap): ads fetched per tag and shown on later frames, their state strings sent to each ad type's display listener.
+using System.Collections.Generic;
+using ServiceStandIns;
+using UnityEngine;
+
+namespace Heyzap
+{
+	public delegate void AdDisplayListener(string state, string tag);
+
+	public static class HeyzapAds
+	{
+		public const int FLAG_NO_OPTIONS = 0;
+		internal const string DefaultTag = "default";
+
+		// Switch a test may set: no network has ads, so fetches report "fetch_failed" and shows "failed".
+		public static bool AdsOff;
+		public static string PublisherId { get; private set; }
+		public static bool DebugLogs { get; private set; }
+		public static bool ThirdPartyDebugLogs { get; private set; }
+		public static bool ExpensiveWorkPaused { get; private set; }
+		public static bool TestSuiteShown { get; private set; }
+
+		static HeyzapAds()
+		{
+			EngineLoop.Resetting += () =>
+			{
+				AdsOff = DebugLogs = ThirdPartyDebugLogs = ExpensiveWorkPaused = TestSuiteShown = false;
+				PublisherId = null;
+			};
+		}
+
+		public static void Start(string publisherId, int flags)
+		{
+			PublisherId = publisherId;
+		}
+
+		public static void ShowMediationTestSuite() { TestSuiteShown = true; }
+		public static void ShowDebugLogs() { DebugLogs = true; }
+		public static void HideDebugLogs() { DebugLogs = false; }
+		public static void ShowThirdPartyDebugLogs() { ThirdPartyDebugLogs = true; }
+		public static void HideThirdPartyDebugLogs() { ThirdPartyDebugLogs = false; }
+		public static void PauseExpensiveWork() { ExpensiveWorkPaused = true; }
+		public static void ResumeExpensiveWork() { ExpensiveWorkPaused = false; }
+
+		internal static void Report(AdDisplayListener listener, string state, string tag)
+		{
+			if (DebugLogs)
+				Debug.Log("Heyzap: " + state + " (" + tag + ")");
+			if (listener != null)
+				listener(state, tag);
+		}
+	}
+
+	public class HZShowOptions
+	{
+		public string Tag = HeyzapAds.DefaultTag;
+	}
+
+	public class HZIncentivizedShowOptions : HZShowOptions { }
+
+	public class HZBannerShowOptions : HZShowOptions
+	{
+		public string Position = "bottom";
+	}
+
+	// One full-screen ad type: the tags with a fetched ad ready, and its listener.
+	internal class AdSlot
+	{
+		internal AdDisplayListener listener;
+		readonly HashSet<string> ready = new HashSet<string>();
+		readonly bool incentivized;
+
+		internal AdSlot(bool incentivized)
+		{
+			this.incentivized = incentivized;
+			EngineLoop.Resetting += () => { listener = null; ready.Clear(); };
+		}
+
+		internal void Fetch(string tag)
+		{
+			ServiceRunner.Later(() =>
+			{
+				if (HeyzapAds.AdsOff)
+				{
+					HeyzapAds.Report(listener, "fetch_failed", tag);
+					return;
+				}
+				ready.Add(tag);
+				HeyzapAds.Report(listener, "available", tag);
+			});
+		}
+
+		internal bool IsAvailable(string tag)
+		{
+			return ready.Contains(tag);
+		}
+
+		// Showing uses the fetched ad up; the next show needs a new fetch.
+		internal void Show(string tag)
+		{
+			bool shown = !HeyzapAds.AdsOff && ready.Remove(tag);
+			ServiceRunner.Later(() =>
+			{
+				if (!shown)
+				{
+					HeyzapAds.Report(listener, "failed", tag);
+					return;
+				}
+				HeyzapAds.Report(listener, "show", tag);
+				ServiceRunner.Later(() =>
+				{
+					if (incentivized)
+						HeyzapAds.Report(listener, "incentivized_result_complete", tag);
+					HeyzapAds.Report(listener, "hide", tag);
+				});
+			});
+		}
+	}
+
+	public static class HZInterstitialAd
+	{
+		static readonly AdSlot slot = new AdSlot(false);
+
+		public static void SetDisplayListener(AdDisplayListener listener) { slot.listener = listener; }
+		public static void Fetch(string tag = HeyzapAds.DefaultTag) { slot.Fetch(tag); }
+		public static void Show() { slot.Show(HeyzapAds.DefaultTag); }
+		public static void ShowWithOptions(HZShowOptions options) { slot.Show(options.Tag); }
+		public static bool IsAvailable(string tag = HeyzapAds.DefaultTag) { return slot.IsAvailable(tag); }
+	}
+
+	public static class HZIncentivizedAd
+	{
+		static readonly AdSlot slot = new AdSlot(true);
+
+		public static void SetDisplayListener(AdDisplayListener listener) { slot.listener = listener; }
+		public static void Fetch(string tag = HeyzapAds.DefaultTag) { slot.Fetch(tag); }
+		public static void Show() { slot.Show(HeyzapAds.DefaultTag); }
+		public static void ShowWithOptions(HZIncentivizedShowOptions options) { slot.Show(options.Tag); }
+		public static bool IsAvailable(string tag = HeyzapAds.DefaultTag) { return slot.IsAvailable(tag); }
+	}
+
+	public static class HZBannerAd
+	{
+		static AdDisplayListener listener;
+		static HZBannerShowOptions loaded;
+		static bool hidden;
+
+		// Where the banner shows ("top" or "bottom"), null while none is on screen.
+		public static string ShownPosition { get { return loaded != null && !hidden ? loaded.Position : null; } }
+
+		static HZBannerAd()
+		{
+			EngineLoop.Resetting += () => { listener = null; loaded = null; hidden = false; };
+		}
+
+		public static void SetDisplayListener(AdDisplayListener l) { listener = l; }
+
+		public static void ShowWithOptions(HZBannerShowOptions options)
+		{
+			ServiceRunner.Later(() =>
+			{
+				if (HeyzapAds.AdsOff)
+				{
+					HeyzapAds.Report(listener, "banner-fetch_failed", options.Tag);
+					return;
+				}
+				loaded = options;
+				hidden = false;
+				HeyzapAds.Report(listener, "banner-loaded", options.Tag);
+			});
+		}
+
+		public static void Hide() { hidden = true; }
+		public static void Destroy() { loaded = null; }
+	}
+}

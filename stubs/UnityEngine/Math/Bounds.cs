@@ -1,0 +1,113 @@
+// Stand-in for the Unity engine's Bounds, Ray, Rect and LayerMask (UnityEngine).
+using System;
+
+namespace UnityEngine
+{
+	// Axis-aligned box.
+	public struct Bounds
+	{
+		public Vector3 center, extents;
+
+		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
+
+		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
+		public Vector3 min { get { return center - extents; } set { SetMinMax(value, max); } }
+		public Vector3 max { get { return center + extents; } set { SetMinMax(min, value); } }
+
+		public void SetMinMax(Vector3 min, Vector3 max) { extents = (max - min) * 0.5f; center = min + extents; }
+		public void Encapsulate(Vector3 p) => SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p));
+		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
+		public void Expand(float amount) => extents += Vector3.one * (amount * 0.5f);
+
+		public bool Contains(Vector3 p)
+		{
+			Vector3 lo = min, hi = max;
+			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
+		}
+
+		// Touching counts as intersecting.
+		public bool Intersects(Bounds b)
+		{
+			Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;
+			return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
+		}
+
+		public Vector3 ClosestPoint(Vector3 p) => Vector3.Min(Vector3.Max(p, min), max);
+
+		// Slab test; distance 0 when the ray starts inside.
+		public bool IntersectRay(Ray ray, out float distance)
+		{
+			int axis; bool inside;
+			return IntersectRay(ray, out distance, out axis, out inside);
+		}
+
+		// axis is the entry face's axis (-1 when the ray starts inside).
+		internal bool IntersectRay(Ray ray, out float distance, out int axis, out bool inside)
+		{
+			float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
+			Vector3 lo = min, hi = max, o = ray.origin, d = ray.direction;
+			distance = 0f; axis = -1; inside = false;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(d[i]) < 1e-12f)
+				{
+					if (o[i] < lo[i] || o[i] > hi[i]) return false;
+					continue;
+				}
+				float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+				if (t1 > tMin) { tMin = t1; axis = i; }
+				if (t2 < tMax) tMax = t2;
+				if (tMin > tMax) return false;
+			}
+			if (tMax < 0f) return false;
+			inside = tMin < 0f;
+			if (inside) axis = -1;
+			distance = Math.Max(tMin, 0f);
+			return true;
+		}
+
+		public override string ToString() => $"Center: {center}, Extents: {extents}";
+	}
+
+	public struct Ray
+	{
+		Vector3 m_Origin, m_Direction;
+
+		public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
+
+		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
+		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+		public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
+		public override string ToString() => $"Origin: {m_Origin}, Dir: {m_Direction}";
+	}
+
+	public struct Rect
+	{
+		public float x, y, width, height;
+
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
+
+		public float xMin => x;
+		public float yMin => y;
+		public float xMax => x + width;
+		public float yMax => y + height;
+		public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
+		public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
+		public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
+		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
+	}
+
+	// A bit per layer (GameObject.layer 0..31).
+	[Serializable]
+	public struct LayerMask
+	{
+		int m_Mask;
+
+		public int value { get { return m_Mask; } set { m_Mask = value; } }
+
+		public static implicit operator int(LayerMask m) => m.m_Mask;
+		public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
+	}
+}

@@ -1,0 +1,80 @@
+// Stand-in for the Unity engine's Animator (UnityEngine): parameters, the current state and IK targets kept as state; no animation graph.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
+
+	public struct AnimatorStateInfo
+	{
+		internal string state;
+		public float normalizedTime { get; internal set; }
+		public bool IsName(string name) => state != null && (name == state || name.EndsWith("." + state));
+	}
+
+	public class Animator : Behaviour
+	{
+		public float speed = 1f;
+		public bool applyRootMotion;
+
+		class Store
+		{
+			public Animator owner;
+			public Dictionary<string, object> p = new Dictionary<string, object>();
+			public Vector3[] ikPos = new Vector3[4];
+			public Quaternion[] ikRot = new Quaternion[4];
+			public float[] ikPosW = new float[4], ikRotW = new float[4];
+			public string state;
+			public float stateTime;
+		}
+		Store store;
+
+		// Kept in one plain object so a copied component (Instantiate) gets its own copy.
+		Store D
+		{
+			get
+			{
+				if (store == null) store = new Store { owner = this };
+				else if (store.owner != this)
+				{
+					var o = store;
+					store = new Store { owner = this, p = new Dictionary<string, object>(o.p), ikPos = (Vector3[])o.ikPos.Clone(), ikRot = (Quaternion[])o.ikRot.Clone(),
+						ikPosW = (float[])o.ikPosW.Clone(), ikRotW = (float[])o.ikRotW.Clone(), state = o.state, stateTime = o.stateTime };
+				}
+				return store;
+			}
+		}
+
+		T Get<T>(string n) => D.p.TryGetValue(n, out var v) && v is T t ? t : default;
+
+		public void SetBool(string name, bool value) => D.p[name] = value;
+		public bool GetBool(string name) => Get<bool>(name);
+		public void SetFloat(string name, float value) => D.p[name] = value;
+		public float GetFloat(string name) => Get<float>(name);
+		public void SetInteger(string name, int value) => D.p[name] = value;
+		public int GetInteger(string name) => Get<int>(name);
+		// A trigger stays set until reset (no state machine consumes it here); GetBool reads it.
+		public void SetTrigger(string name) => D.p[name] = true;
+		public void ResetTrigger(string name) => D.p[name] = false;
+
+		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+		{
+			D.state = stateName;
+			D.stateTime = float.IsInfinity(normalizedTime) ? 0f : normalizedTime;
+		}
+
+		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
+			=> Play(stateName, layer, normalizedTimeOffset);
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = D.state, normalizedTime = D.stateTime };
+
+		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) => D.ikPos[(int)goal] = goalPosition;
+		public Vector3 GetIKPosition(AvatarIKGoal goal) => D.ikPos[(int)goal];
+		public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) => D.ikRot[(int)goal] = goalRotation;
+		public Quaternion GetIKRotation(AvatarIKGoal goal) => D.ikRot[(int)goal];
+		public void SetIKPositionWeight(AvatarIKGoal goal, float value) => D.ikPosW[(int)goal] = Mathf.Clamp01(value);
+		public float GetIKPositionWeight(AvatarIKGoal goal) => D.ikPosW[(int)goal];
+		public void SetIKRotationWeight(AvatarIKGoal goal, float value) => D.ikRotW[(int)goal] = Mathf.Clamp01(value);
+		public float GetIKRotationWeight(AvatarIKGoal goal) => D.ikRotW[(int)goal];
+	}
+}

@@ -1,0 +1,65 @@
+// Stand-in for the Unity engine's audio (UnityEngine): AudioClip, AudioSource and AudioListener as readable state, no sound output.
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+		public float length;
+		public AudioClip() { }
+		public AudioClip(string name, float length) { this.name = name; this.length = length; }
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public bool loop, mute, playOnAwake = true;
+		public float volume = 1f, pitch = 1f, time;
+		// Host-facing: the last clip given to PlayOneShot, its volume scale and how many were fired.
+		public AudioClip lastOneShot;
+		public float lastOneShotVolume;
+		public int oneShotCount;
+		bool playing, paused;
+
+		public bool isPlaying => playing && !paused;
+
+		public void Play()
+		{
+			if (clip == null) return;
+			time = 0f;
+			playing = true;
+			paused = false;
+		}
+
+		public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
+		public void PlayOneShot(AudioClip clip, float volumeScale)
+		{
+			lastOneShot = clip;
+			lastOneShotVolume = volumeScale;
+			oneShotCount++;
+		}
+
+		public void Stop() { playing = paused = false; time = 0f; }
+		public void Pause() { paused = playing; }
+		public void UnPause() { paused = false; }
+
+		void OnEnable() { if (playOnAwake && clip != null) Play(); }
+		void OnDisable() { Stop(); }
+
+		// Sound runs in real time at |pitch| speed; a non-looping clip ends after its length.
+		void Update()
+		{
+			if (!isPlaying || AudioListener.pause) return;
+			if (clip == null) { Stop(); return; }
+			time += Time.unscaledDeltaTime * Mathf.Abs(pitch);
+			if (time < clip.length - 1e-5f) return;
+			if (loop) time = clip.length > 0f ? time % clip.length : 0f;
+			else Stop();
+		}
+	}
+
+	public class AudioListener : Behaviour
+	{
+		public static float volume = 1f;
+		public static bool pause;
+		static AudioListener() { EngineLoop.Resetting += () => { volume = 1f; pause = false; }; }
+	}
+}

@@ -1,0 +1,99 @@
+// Stand-in for the Unity engine's colliders (UnityEngine): Collider, BoxCollider and CharacterController as boxes in world space.
+namespace UnityEngine
+{
+	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+
+		// The rigidbody on this object or the nearest parent.
+		public Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (Transform t = transform; t != null; t = t.parent)
+				{
+					Rigidbody rb = t.GetComponent<Rigidbody>();
+					if (rb != null) return rb;
+				}
+				return null;
+			}
+		}
+
+		// The shape as a box in local space; a plain Collider is a unit box.
+		internal virtual void LocalBox(out Vector3 center, out Vector3 size) { center = Vector3.zero; size = Vector3.one; }
+
+		// World axis-aligned box around the transformed local box.
+		public Bounds bounds
+		{
+			get
+			{
+				Vector3 c, s;
+				LocalBox(out c, out s);
+				Vector3 e = s * 0.5f;
+				Bounds b = new Bounds(transform.TransformPoint(c - e), Vector3.zero);
+				for (int i = 1; i < 8; i++)
+					b.Encapsulate(transform.TransformPoint(c + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z)));
+				return b;
+			}
+		}
+
+		public Vector3 ClosestPoint(Vector3 p) => bounds.ClosestPoint(p);
+		public Vector3 ClosestPointOnBounds(Vector3 p) => bounds.ClosestPoint(p);
+
+		public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Physics.Cast(ray, out hit, maxDistance, new[] { this }, true, ~0);
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+
+		internal override void LocalBox(out Vector3 c, out Vector3 s) { c = center; s = size; }
+	}
+
+	// A capsule standing on Y, seen as its box. Move moves the transform and stops on the top of a solid collider below.
+	public class CharacterController : Collider
+	{
+		public float height { get; set; } = 2f;
+		public float radius { get; set; } = 0.5f;
+		public Vector3 center { get; set; }
+		public float skinWidth { get; set; } = 0.08f;
+		public bool isGrounded { get; private set; }
+
+		internal override void LocalBox(out Vector3 c, out Vector3 s)
+		{
+			c = center;
+			s = new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f);
+		}
+
+		public CollisionFlags Move(Vector3 motion)
+		{
+			Vector3 start = transform.position;
+			float bottom0 = bounds.min.y;
+			transform.position = start + motion;
+			isGrounded = false;
+			if (motion.y <= 0f)
+			{
+				Bounds b = bounds;
+				float ground = float.NegativeInfinity;
+				foreach (Collider c in Physics.Live())
+				{
+					if (c.isTrigger || c.transform.IsChildOf(transform)) continue;
+					Bounds o = c.bounds;
+					if (o.min.x > b.max.x || o.max.x < b.min.x || o.min.z > b.max.z || o.max.z < b.min.z) continue;
+					float top = o.max.y;
+					if (top <= bottom0 + 1e-3f && top >= b.min.y - skinWidth && top > ground) ground = top;
+				}
+				if (ground > float.NegativeInfinity)
+				{
+					transform.position += new Vector3(0f, ground - b.min.y, 0f);
+					isGrounded = true;
+				}
+			}
+			return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
+		}
+	}
+}

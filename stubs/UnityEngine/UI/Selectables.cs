@@ -1,0 +1,87 @@
+// Stand-in for the Unity UI controls (UnityEngine.UI): Selectable, Button, Slider and ScrollRect as state plus their events; no input routing or layout.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class Selectable : UIBehaviour
+	{
+		[SerializeField] bool m_Interactable = true;
+
+		public bool interactable
+		{
+			get { return m_Interactable; }
+			set { m_Interactable = value; }
+		}
+	}
+
+	// The engine presses a button by invoking onClick; a test does the same.
+	public class Button : Selectable
+	{
+		public class ButtonClickedEvent : UnityEvent { }
+
+		[SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+		public ButtonClickedEvent onClick
+		{
+			get { return m_OnClick; }
+			set { m_OnClick = value; }
+		}
+	}
+
+	public class Slider : Selectable
+	{
+		public class SliderEvent : UnityEvent<float> { }
+
+		[SerializeField] float m_MinValue;
+		[SerializeField] float m_MaxValue = 1f;
+		[SerializeField] float m_Value;
+		[SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
+
+		public float minValue
+		{
+			get { return m_MinValue; }
+			set { m_MinValue = value; Set(m_Value); }
+		}
+
+		public float maxValue
+		{
+			get { return m_MaxValue; }
+			set { m_MaxValue = value; Set(m_Value); }
+		}
+
+		public float value
+		{
+			get { return m_Value; }
+			set { Set(value); }
+		}
+
+		public SliderEvent onValueChanged
+		{
+			get { return m_OnValueChanged; }
+			set { m_OnValueChanged = value; }
+		}
+
+		// Clamps into the range and raises onValueChanged only when the value really changes.
+		void Set(float v)
+		{
+			v = Mathf.Clamp(v, m_MinValue, m_MaxValue);
+			if (m_Value == v)
+				return;
+			m_Value = v;
+			m_OnValueChanged.Invoke(v);
+		}
+	}
+
+	public class ScrollRect : UIBehaviour
+	{
+		[SerializeField] float m_Vertical = 1f;
+
+		// 0 is the bottom of the content, 1 the top.
+		public float verticalNormalizedPosition
+		{
+			get { return m_Vertical; }
+			set { m_Vertical = Mathf.Clamp01(value); }
+		}
+	}
+}
