@@ -285,6 +285,8 @@ public class TCS_GameplayHandler : MonoBehaviour
 
         cooldownTimeForVideoAd = 0f;
 
+        Time.timeScale = TCS_Properties.Instance.timeScale;
+        AudioListener.pause = false;
         gameStarted = true;
     }
 

@@ -72,10 +72,10 @@ namespace ZenFulcrum.Track {
 		}
 
 		void Update() {
-			if (!dirty) return;
-			dirty = false;
+			if (!dirty || (!railMesh && !tieMesh)) return;
 			var filter = GetComponent<MeshFilter>();
-			if (!filter || (!railMesh && !tieMesh)) return;
+			if (!filter) return;
+			dirty = false;
 			var gen = new TrackMeshGenerator();
 			gen.SetMeshes(railMesh, tieMesh);
 			var mesh = new Mesh();

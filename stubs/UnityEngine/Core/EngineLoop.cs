@@ -22,6 +22,8 @@ namespace UnityEngine
 		static readonly List<InvokeRec> s_Invokes = new List<InvokeRec>();
 		static readonly List<KeyValuePair<Object, double>> s_Destroys = new List<KeyValuePair<Object, double>>();
 		static readonly Dictionary<(Type, string), KeyValuePair<MethodInfo, Type>[]> s_Methods = new Dictionary<(Type, string), KeyValuePair<MethodInfo, Type>[]>();
+		static readonly Dictionary<Type, MethodInfo[]> s_Frame = new Dictionary<Type, MethodInfo[]>();
+		static readonly string[] FrameNames = { "FixedUpdate", "Update", "LateUpdate" };
 		static string s_PrefsPath;
 		const double Eps = 1e-5;
 
@@ -49,16 +51,16 @@ namespace UnityEngine
 			while (Time.NextFixedStep())
 			{
 				RunStarts();
-				Broadcast("FixedUpdate");
+				Broadcast(0);
 				Physics.Simulate(Time.fixedDeltaTime);
 			}
 			Time.s_InFixed = false;
 			RunStarts();
-			Broadcast("Update");
+			Broadcast(1);
 			RunInvokes();
 			RunCoroutines(false);
 			AnimatorIK();
-			Broadcast("LateUpdate");
+			Broadcast(2);
 			RunCoroutines(true);
 			RunDestroys();
 			SceneManager.Process();
@@ -155,23 +157,36 @@ namespace UnityEngine
 			}
 		}
 
+		// Start for every awake component that is now enabled and active; those woken by a Start get theirs in the same call.
 		static void RunStarts()
 		{
-			for (int i = 0; i < s_PendingStart.Count;)
+			int started = 1;
+			while (started > 0)
 			{
-				var c = s_PendingStart[i];
-				if (c.m_Destroyed) { s_PendingStart.RemoveAt(i); continue; }
-				if (!c.m_GameObject.m_ActiveH || !Enabled(c)) { i++; continue; }
-				s_PendingStart.RemoveAt(i);
-				c.m_Started = true;
-				Send(c, "Start");
+				var list = s_PendingStart.ToArray();
+				s_PendingStart.Clear();
+				started = 0;
+				foreach (var c in list)
+				{
+					if (c.m_Destroyed) continue;
+					if (!c.m_GameObject.m_ActiveH || !Enabled(c)) { s_PendingStart.Add(c); continue; }
+					started++;
+					c.m_Started = true;
+					Send(c, "Start");
+				}
 			}
 		}
 
-		static void Broadcast(string msg)
+		// Per-frame messages (0 FixedUpdate, 1 Update, 2 LateUpdate) to started, enabled components of active objects.
+		static void Broadcast(int msg)
 		{
 			foreach (var c in s_Components.ToArray())
-				if (c.m_Started && !c.m_Destroyed && c.m_GameObject.m_ActiveH && Enabled(c)) Send(c, msg);
+			{
+				var t = c.GetType();
+				if (!s_Frame.TryGetValue(t, out var ms))
+					s_Frame[t] = ms = Array.ConvertAll(FrameNames, n => Pick(t, n, null, false));
+				if (ms[msg] != null && c.m_Started && !c.m_Destroyed && c.m_GameObject.m_ActiveH && Enabled(c)) Send(c, FrameNames[msg]);
+			}
 		}
 
 		// OnAnimatorIK(0) to the components of objects that carry an enabled Animator.

@@ -10,20 +10,12 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
-		public Vector3 min { get { return center - extents; } set { SetMinMax(value, max); } }
-		public Vector3 max { get { return center + extents; } set { SetMinMax(min, value); } }
+		public Vector3 size => extents * 2f;
+		public Vector3 min => center - extents;
+		public Vector3 max => center + extents;
 
 		public void SetMinMax(Vector3 min, Vector3 max) { extents = (max - min) * 0.5f; center = min + extents; }
 		public void Encapsulate(Vector3 p) => SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p));
-		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-		public void Expand(float amount) => extents += Vector3.one * (amount * 0.5f);
-
-		public bool Contains(Vector3 p)
-		{
-			Vector3 lo = min, hi = max;
-			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-		}
 
 		// Touching counts as intersecting.
 		public bool Intersects(Bounds b)
@@ -32,16 +24,7 @@ namespace UnityEngine
 			return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
 		}
 
-		public Vector3 ClosestPoint(Vector3 p) => Vector3.Min(Vector3.Max(p, min), max);
-
-		// Slab test; distance 0 when the ray starts inside.
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			int axis; bool inside;
-			return IntersectRay(ray, out distance, out axis, out inside);
-		}
-
-		// axis is the entry face's axis (-1 when the ray starts inside).
+		// Slab test; distance 0 when the ray starts inside; axis is the entry face's axis (-1 when inside).
 		internal bool IntersectRay(Ray ray, out float distance, out int axis, out bool inside)
 		{
 			float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
@@ -87,16 +70,6 @@ namespace UnityEngine
 		public float x, y, width, height;
 
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
-
-		public float xMin => x;
-		public float yMin => y;
-		public float xMax => x + width;
-		public float yMax => y + height;
-		public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
-		public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
-		public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
-		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
 	}
 
 	// A bit per layer (GameObject.layer 0..31).

@@ -40,29 +40,19 @@ namespace UnityEngine
 			}
 		}
 
-		public static Matrix4x4 zero => new Matrix4x4();
 		public static Matrix4x4 identity => new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 };
-
-		public Vector4 GetColumn(int c) => new Vector4(this[0, c], this[1, c], this[2, c], this[3, c]);
-		public Vector4 GetRow(int r) => new Vector4(this[r, 0], this[r, 1], this[r, 2], this[r, 3]);
-		public void SetColumn(int c, Vector4 v) { this[0, c] = v.x; this[1, c] = v.y; this[2, c] = v.z; this[3, c] = v.w; }
 
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
-			Matrix4x4 m = identity;
-			m.SetColumn(0, q * new Vector3(s.x, 0, 0));
-			m.SetColumn(1, q * new Vector3(0, s.y, 0));
-			m.SetColumn(2, q * new Vector3(0, 0, s.z));
-			m.SetColumn(3, new Vector4(pos.x, pos.y, pos.z, 1));
-			return m;
+			Vector3 x = q * new Vector3(s.x, 0, 0), y = q * new Vector3(0, s.y, 0), z = q * new Vector3(0, 0, s.z);
+			return new Matrix4x4
+			{
+				m00 = x.x, m10 = x.y, m20 = x.z,
+				m01 = y.x, m11 = y.y, m21 = y.z,
+				m02 = z.x, m12 = z.y, m22 = z.z,
+				m03 = pos.x, m13 = pos.y, m23 = pos.z, m33 = 1
+			};
 		}
-
-		public static Matrix4x4 Translate(Vector3 v) => TRS(v, Quaternion.identity, Vector3.one);
-		public static Matrix4x4 Rotate(Quaternion q) => TRS(Vector3.zero, q, Vector3.one);
-		public static Matrix4x4 Scale(Vector3 s) => TRS(Vector3.zero, Quaternion.identity, s);
-
-		public Vector3 lossyScale => new Vector3(((Vector3)GetColumn(0)).magnitude, ((Vector3)GetColumn(1)).magnitude, ((Vector3)GetColumn(2)).magnitude);
-		public Quaternion rotation => Quaternion.LookRotation(GetColumn(2), GetColumn(1));
 
 		public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
 			m00 * p.x + m01 * p.y + m02 * p.z + m03,
@@ -81,18 +71,7 @@ namespace UnityEngine
 			m10 * v.x + m11 * v.y + m12 * v.z,
 			m20 * v.x + m21 * v.y + m22 * v.z);
 
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 t = new Matrix4x4();
-				for (int r = 0; r < 4; r++)
-					for (int c = 0; c < 4; c++) t[r, c] = this[c, r];
-				return t;
-			}
-		}
-
-		// Gauss-Jordan with partial pivoting; a singular matrix gives zero.
+		// Gauss-Jordan with partial pivoting; a singular matrix gives all zeros.
 		public Matrix4x4 inverse
 		{
 			get
@@ -107,7 +86,7 @@ namespace UnityEngine
 				{
 					int p = c;
 					for (int r = c + 1; r < 4; r++) if (Math.Abs(a[r, c]) > Math.Abs(a[p, c])) p = r;
-					if (Math.Abs(a[p, c]) < 1e-12) return zero;
+					if (Math.Abs(a[p, c]) < 1e-12) return new Matrix4x4();
 					for (int k = 0; k < 8; k++) { double t = a[c, k]; a[c, k] = a[p, k]; a[p, k] = t; }
 					double d = a[c, c];
 					for (int k = 0; k < 8; k++) a[c, k] /= d;
@@ -132,20 +111,6 @@ namespace UnityEngine
 				for (int c = 0; c < 4; c++)
 					m[r, c] = a[r, 0] * b[0, c] + a[r, 1] * b[1, c] + a[r, 2] * b[2, c] + a[r, 3] * b[3, c];
 			return m;
-		}
-
-		public static Vector4 operator *(Matrix4x4 m, Vector4 v) => new Vector4(
-			m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
-			m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
-			m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
-			m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
-
-		public override string ToString()
-		{
-			var sb = new System.Text.StringBuilder();
-			for (int r = 0; r < 4; r++)
-				sb.Append(FormattableString.Invariant($"{this[r, 0]:F5}\t{this[r, 1]:F5}\t{this[r, 2]:F5}\t{this[r, 3]:F5}\n"));
-			return sb.ToString();
 		}
 	}
 }

@@ -15,35 +15,5 @@ namespace UnityEngine
 
 		// max included.
 		public static float Range(float min, float max) => min + (max - min) * value;
-
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				Vector3 v;
-				do v = insideUnitSphere; while (v.sqrMagnitude < 1e-6f);
-				return v.normalized;
-			}
-		}
-
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				Vector3 v;
-				do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f);
-				return v;
-			}
-		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				Vector2 v;
-				do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f);
-				return v;
-			}
-		}
 	}
 }

@@ -39,11 +39,6 @@ namespace UnityEngine
 				return b;
 			}
 		}
-
-		public Vector3 ClosestPoint(Vector3 p) => bounds.ClosestPoint(p);
-		public Vector3 ClosestPointOnBounds(Vector3 p) => bounds.ClosestPoint(p);
-
-		public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Physics.Cast(ray, out hit, maxDistance, new[] { this }, true, ~0);
 	}
 
 	public class BoxCollider : Collider

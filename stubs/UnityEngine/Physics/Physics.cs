@@ -41,7 +41,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public static bool queriesHitTriggers = true;
@@ -139,23 +138,17 @@ namespace UnityEngine
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-			=> Cast(ray, out hitInfo, maxDistance, Live(), q == QueryTriggerInteraction.Collide || q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers, layerMask);
-
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-			=> Raycast(ray, out RaycastHit _, maxDistance, layerMask, q);
+			=> Cast(ray, out hitInfo, maxDistance, layerMask, q == QueryTriggerInteraction.Collide || q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
 			=> Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, q);
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-			=> Raycast(new Ray(origin, direction), out RaycastHit _, maxDistance, layerMask, q);
-
 		// Nearest box the ray enters within maxDistance; a box the ray starts inside is not hit, as in the engine.
-		internal static bool Cast(Ray ray, out RaycastHit hit, float maxDistance, IEnumerable<Collider> cols, bool hitTriggers, int layerMask)
+		static bool Cast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask, bool hitTriggers)
 		{
 			hit = default;
 			bool found = false;
-			foreach (Collider c in cols)
+			foreach (Collider c in Live())
 			{
 				if (c.isTrigger && !hitTriggers || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				if (!c.bounds.IntersectRay(ray, out float d, out int axis, out bool inside) || inside || d > maxDistance) continue;

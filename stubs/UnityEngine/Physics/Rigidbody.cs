@@ -20,9 +20,6 @@ namespace UnityEngine
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion q) { transform.rotation = q; }
-
 		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) { Add(f, mode, ref accel, ref dv); }
 		public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(f), mode); }
 		// No inertia tensor here: a torque turns the body as a force moves it (divided by mass).
