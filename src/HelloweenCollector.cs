@@ -18,6 +18,7 @@ public class HelloweenCollector : MonoBehaviour {
 	    // reward again.
 	    if(count >= maxCount)
 	    {
+	        done = true;
 	        Destroy(this);
 	    }
 	}

@@ -1638,6 +1638,7 @@ public class PlayerManager : MonoBehaviour
 	}
 	public void SetArrowSlidePlatform()
 	{
+		Arrow.SetActive(true);
 		arrowComponent.At_Top = true;
 	}
 

@@ -75,9 +75,9 @@ namespace WelbeVel.SpinTheWheel
             for (i = 0; i < itemCount; i++)
             {
                 wheelItemBase = WheelItems[i];
-                // The last generated item gets a third of the running value, rounded: 9 becomes 3.
+                // The last generated item gets a third of its weight, rounded: 9 becomes 3.
                 if (_lastGenerateItem == i)
-                    this._chancesOfWinningCurrentItem = Mathf.RoundToInt(Mathf.Max((this._chancesOfWinningCurrentItem / 3f), 0f));
+                    this._chancesOfWinningCurrentItem = Mathf.RoundToInt(Mathf.Max((wheelItemBase.ChancesOfWinning / 3f), 0f));
                 else
                     this._chancesOfWinningCurrentItem = (int) wheelItemBase.ChancesOfWinning;
 
@@ -96,7 +96,7 @@ namespace WelbeVel.SpinTheWheel
                 wheelItemBase = WheelItems[i];
                 if (_lastGenerateItem == i)
                     this._chancesOfWinningCurrentItem =
-                        Mathf.RoundToInt(Mathf.Max((this._chancesOfWinningCurrentItem / 3f),
+                        Mathf.RoundToInt(Mathf.Max((wheelItemBase.ChancesOfWinning / 3f),
                             0f));
                 else
                     this._chancesOfWinningCurrentItem = (int)wheelItemBase.ChancesOfWinning;

@@ -9,6 +9,7 @@ namespace UnityEngine
 	{
 		internal GameObject m_GameObject;
 		internal bool m_Awoken, m_EnabledSent, m_Started;
+		internal EngineLoop.TypeMsgs m_Msgs;
 
 		// Components are made by GameObject.AddComponent, which names the owner before the constructor runs.
 		public Component() { m_GameObject = EngineLoop.s_Constructing; }

@@ -22,7 +22,7 @@ namespace UnityEngine
 		static readonly List<InvokeRec> s_Invokes = new List<InvokeRec>();
 		static readonly List<KeyValuePair<Object, double>> s_Destroys = new List<KeyValuePair<Object, double>>();
 		static readonly Dictionary<(Type, string), KeyValuePair<MethodInfo, Type>[]> s_Methods = new Dictionary<(Type, string), KeyValuePair<MethodInfo, Type>[]>();
-		static readonly Dictionary<Type, MethodInfo[]> s_Frame = new Dictionary<Type, MethodInfo[]>();
+		static readonly Dictionary<Type, TypeMsgs> s_Frame = new Dictionary<Type, TypeMsgs>();
 		static readonly string[] FrameNames = { "FixedUpdate", "Update", "LateUpdate" };
 		static string s_PrefsPath;
 		const double Eps = 1e-5;
@@ -114,6 +114,7 @@ namespace UnityEngine
 			try { c = (Component)Activator.CreateInstance(type, true); }
 			finally { s_Constructing = prev; }
 			c.m_GameObject = go;
+			c.m_Msgs = Frame(type);
 			go.m_Components.Add(c);
 			s_Components.Add(c);
 			return c;
@@ -177,15 +178,27 @@ namespace UnityEngine
 			}
 		}
 
+		// Per type: its FixedUpdate, Update and LateUpdate methods (or null), and whether it is the Animator.
+		internal sealed class TypeMsgs
+		{
+			internal MethodInfo[] frame;
+			internal bool animator;
+		}
+
+		static TypeMsgs Frame(Type t)
+		{
+			if (!s_Frame.TryGetValue(t, out var ms))
+				s_Frame[t] = ms = new TypeMsgs { frame = Array.ConvertAll(FrameNames, n => Pick(t, n, null, false)), animator = t.Name == "Animator" };
+			return ms;
+		}
+
 		// Per-frame messages (0 FixedUpdate, 1 Update, 2 LateUpdate) to started, enabled components of active objects.
 		static void Broadcast(int msg)
 		{
 			foreach (var c in s_Components.ToArray())
 			{
-				var t = c.GetType();
-				if (!s_Frame.TryGetValue(t, out var ms))
-					s_Frame[t] = ms = Array.ConvertAll(FrameNames, n => Pick(t, n, null, false));
-				if (ms[msg] != null && c.m_Started && !c.m_Destroyed && c.m_GameObject.m_ActiveH && Enabled(c)) Send(c, FrameNames[msg]);
+				var m = c.m_Msgs.frame[msg];
+				if (m != null && c.m_Started && !c.m_Destroyed && c.m_GameObject.m_ActiveH && Enabled(c)) Call(c, m, null, false);
 			}
 		}
 
@@ -193,7 +206,7 @@ namespace UnityEngine
 		static void AnimatorIK()
 		{
 			foreach (var c in s_Components.ToArray())
-				if (c.GetType().Name == "Animator" && !c.m_Destroyed && c.m_GameObject.m_ActiveH && Enabled(c))
+				if (c.m_Msgs.animator && !c.m_Destroyed && c.m_GameObject.m_ActiveH && Enabled(c))
 					foreach (var o in c.m_GameObject.m_Components.ToArray())
 						if (o.m_Started && !o.m_Destroyed && Enabled(o)) Send(o, "OnAnimatorIK", 0, true);
 		}
@@ -231,13 +244,18 @@ namespace UnityEngine
 		{
 			var m = Pick(c.GetType(), name, arg, hasArg);
 			if (m == null) return false;
+			Call(c, m, arg, hasArg);
+			return true;
+		}
+
+		static void Call(Component c, MethodInfo m, object arg, bool hasArg)
+		{
 			try
 			{
 				var r = m.Invoke(c, hasArg && m.GetParameters().Length == 1 ? new[] { arg } : null);
 				if (r is IEnumerator e && c is MonoBehaviour mb) mb.StartCoroutine(e);
 			}
 			catch (TargetInvocationException ex) { Report(ex.InnerException); }
-			return true;
 		}
 
 		internal static void Report(Exception ex)

@@ -137,15 +137,13 @@ namespace UnityEngine
 				rb.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-			=> Cast(ray, out hitInfo, maxDistance, layerMask, q == QueryTriggerInteraction.Collide || q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
-
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
 			=> Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, q);
 
 		// Nearest box the ray enters within maxDistance; a box the ray starts inside is not hit, as in the engine.
-		static bool Cast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask, bool hitTriggers)
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
 		{
+			bool hitTriggers = q == QueryTriggerInteraction.Collide || q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers;
 			hit = default;
 			bool found = false;
 			foreach (Collider c in Live())
