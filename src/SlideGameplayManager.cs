@@ -289,6 +289,7 @@ public class SlideGameplayManager : MonoBehaviour
         Time.timeScale = 1f;
         if (EndlessManager.IsEndless)
         {
+            cashReward = 0;
             StopAllCoroutines();
             StartCoroutine(LoadingScreen.Instance.ShowAdWithLoadingComplete(1f));
             EndlessTimeUpUI.SetActive(false);

@@ -169,7 +169,7 @@ public class EndlessTests : EngineTest
 		Assert.True(EndlessScene.Until(() => timeUp.activeSelf, 40f));
 		Assert.Equal(0, EndlessScene.Seconds());
 		float z = cart.transform.position.z;
-		EndlessScene.Until(() => false, 2f);
+		Run(2f);
 		Assert.Equal(z, cart.transform.position.z);
 		int reward = 10 + Mathf.CeilToInt(EndlessManager.TotalDistance * 0.02f);
 		Assert.Equal(40 + reward, PlayerPrefs.GetInt("Cash", 40));
@@ -229,8 +229,12 @@ public class EndlessTests : EngineTest
 		Assert.Equal(35, EndlessScene.Seconds());
 		Assert.True(EndlessScene.Until(() => game.startCountdownText.text == "GO!", 5f));
 		float z = cart.transform.position.z;
-		EndlessScene.Until(() => false, 2f);
+		Run(2f);
 		Assert.True(cart.transform.position.z > z);
+		Assert.InRange(int.Parse(game.distanceText.text.TrimEnd('m')), 1, 30);
+		Assert.True(EndlessScene.Until(() => timeUp.activeSelf, 50f));
+		int second = 10 + Mathf.CeilToInt(EndlessManager.TotalDistance * 0.02f);
+		Assert.Equal(40 + reward + second, PlayerPrefs.GetInt("Cash", 40));
 		NoScriptErrors();
 	}
 
@@ -239,7 +243,6 @@ public class EndlessTests : EngineTest
 	{
 		EndlessScene.Install();
 		EndlessScene.Start();
-		EngineLoop.RunFrame(Frame);
 		TutorialHandler tutorial = Object.FindObjectOfType<TutorialHandler>();
 		Button timerButton = tutorial.EndlessTimer.GetComponent<Button>();
 
@@ -247,7 +250,7 @@ public class EndlessTests : EngineTest
 		Assert.True(tutorial.EndlessPanel.activeSelf && tutorial.EndlessTimer.activeSelf);
 		Assert.False(tutorial.HideOnTutorialItems[0].activeSelf);
 		Assert.False(timerButton.interactable);
-		EndlessScene.Until(() => false, 2.1f);
+		Run(2.1f);
 		Assert.True(timerButton.interactable);
 		Assert.Equal(35, EndlessScene.Seconds());
 
@@ -260,7 +263,7 @@ public class EndlessTests : EngineTest
 		Assert.True(tutorial.HideOnTutorialItems[0].activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(1, PlayerPrefs.GetInt("EndlessTutorialComplete"));
-		EndlessScene.Until(() => false, 2f);
+		Run(2f);
 		Assert.Equal(33, EndlessScene.Seconds());
 		NoScriptErrors();
 	}

@@ -1,5 +1,4 @@
 using System.Reflection;
-using GooglePlayGames;
 using Heyzap;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -63,6 +62,7 @@ public static class ServiceScenes
 		return board;
 	}
 
+	// Closes and opens the panel after a run (an endless run of the given distance, when given).
 	public static void Reopen(Component panel, float distance = -1f)
 	{
 		if (distance >= 0f) typeof(EndlessManager).GetField("totalDistance", Static).SetValue(null, distance);
