@@ -118,10 +118,10 @@ public static class RaceScenes
 		spawner.SetActive(true);
 	}
 
-	static GameObject Trigger(string name, Vector3 position, Vector3 size, string tag)
+	public static GameObject Trigger(string name, Vector3 position, Vector3 size, string tag, Transform parent = null)
 	{
-		GameObject go = Obj(name, null, tag);
-		go.transform.position = position;
+		GameObject go = Obj(name, parent, tag);
+		go.transform.localPosition = position;
 		BoxCollider box = go.AddComponent<BoxCollider>();
 		box.size = size;
 		box.isTrigger = true;
@@ -129,7 +129,7 @@ public static class RaceScenes
 	}
 
 	// A cart whose rider is steered across the slide along a spline, carrying the boat meshes.
-	static GameObject Rider<TCart, TControls>(string name, bool ai) where TCart : TrackCart where TControls : SlideControls
+	public static GameObject Rider<TCart, TControls>(string name, bool ai) where TCart : TrackCart where TControls : SlideControls
 	{
 		GameObject cart = Prefab(name);
 		cart.AddComponent<TCart>();

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using FluffyUnderware.Curvy;
-using FluffyUnderware.Curvy.Controllers;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -46,7 +44,7 @@ public static class EndlessScene
 		root.SetActive(false);
 		EndlessManager manager = root.AddComponent<EndlessManager>();
 		Set(manager, "trackPrefabs", segments);
-		Set(manager, "playerPrefab", Rider());
+		Set(manager, "playerPrefab", RaceScenes.Rider<TrackCartWaterSlide, SlideControls>("Sliding_Player", false));
 		Set(manager, "startLocation", start);
 		root.SetActive(true);
 
@@ -78,46 +76,14 @@ public static class EndlessScene
 		segment.PlayerSpawnPosition = Obj("Spawn", track.transform).transform;
 		segment.NextSpawnPosition = Obj("Next", track.transform).transform;
 		segment.NextSpawnPosition.localPosition = new Vector3(0f, 0f, Length);
-		Trigger("CompleteTrack", track.transform, new Vector3(0f, 0.5f, Length - 3f), new Vector3(20f, 10f, 2f));
+		RaceScenes.Trigger("CompleteTrack", new Vector3(0f, 0.5f, Length - 3f), new Vector3(20f, 10f, 2f), "CompleteTrack", track.transform);
 		GameObject items = Obj("Items", track.transform);
 		var coins = new Coin[4];
 		for (int i = 0; i < coins.Length; i++)
-			coins[i] = Trigger("Coin", items.transform, new Vector3(-3.5f, 0.5f, 10f + i * 8f), new Vector3(1.5f, 2f, 1f)).AddComponent<Coin>();
-		Trigger("Obstacle", items.transform, new Vector3(3.5f, 0.5f, 25f), new Vector3(2f, 2f, 1f));
+			coins[i] = RaceScenes.Trigger("Coin", new Vector3(-3.5f, 0.5f, 10f + i * 8f), new Vector3(1.5f, 2f, 1f), "Coin", items.transform).AddComponent<Coin>();
+		RaceScenes.Trigger("Obstacle", new Vector3(3.5f, 0.5f, 25f), new Vector3(2f, 2f, 1f), "Obstacle", items.transform);
 		segment.TrackItemsGroups = new[] { new EndlessSegment.TrackItems { Difficulty = EndlessSegment.TrackItemDifficulty.Easy, GameObject = items, Coins = coins } };
 		return root;
-	}
-
-	static GameObject Trigger(string tag, Transform parent, Vector3 at, Vector3 size)
-	{
-		GameObject go = Obj(tag, parent, tag);
-		go.transform.localPosition = at;
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.size = size;
-		box.isTrigger = true;
-		return go;
-	}
-
-	// The player's cart: its rider, steered across the slide along a spline, touches the triggers.
-	static GameObject Rider()
-	{
-		GameObject cart = Prefab("Sliding_Player");
-		cart.AddComponent<TrackCartWaterSlide>();
-		CurvySpline spline = Make<CurvySpline>("Spline", cart.transform);
-		Obj("Left", spline.transform).transform.localPosition = new Vector3(-4f, 0.5f, 0f);
-		Obj("Right", spline.transform).transform.localPosition = new Vector3(4f, 0.5f, 0f);
-		SplineController rider = Make<SplineController>("Rider", cart.transform);
-		rider.Spline = spline;
-		rider.gameObject.AddComponent<BoxCollider>();
-		Fill(rider.gameObject.AddComponent<SetBoat>());
-		SlideControls controls = cart.AddComponent<SlideControls>();
-		controls.SplineController = rider;
-		controls.Spline = spline;
-		Camera cam = Make<Camera>("Camera", cart.transform);
-		cam.tag = "MainCamera";
-		controls.playerCam = cam;
-		Fill(controls);
-		return cart;
 	}
 
 	// The Endless button of the menu (open once two races are won), then the countdown to "GO!".
