@@ -12,6 +12,7 @@ public abstract class EngineTest : IDisposable
 	protected EngineTest()
 	{
 		EngineLoop.Reset();
+		UnityEngine.Random.InitState(1);
 	}
 
 	public void Dispose()
