@@ -11,7 +11,6 @@ namespace DG.Tweening
 		bool playing;
 
 		public float progress { get; private set; }
-		public bool isPlaying { get { return playing; } }
 
 		public void DORewind()
 		{

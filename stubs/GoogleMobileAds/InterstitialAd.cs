@@ -15,7 +15,7 @@ namespace GoogleMobileAds.Api
 	public class InterstitialAd
 	{
 		readonly string adUnitId;
-		bool loaded, destroyed;
+		bool loaded;
 
 		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -32,8 +32,6 @@ namespace GoogleMobileAds.Api
 		{
 			ServiceRunner.Later(() =>
 			{
-				if (destroyed)
-					return;
 				if (string.IsNullOrEmpty(adUnitId))
 				{
 					OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "Invalid request: no ad unit id" });
@@ -46,7 +44,7 @@ namespace GoogleMobileAds.Api
 
 		public bool IsLoaded()
 		{
-			return loaded && !destroyed;
+			return loaded;
 		}
 
 		// A loaded ad opens now and is closed by the player on a later frame; it is used up.
@@ -56,16 +54,7 @@ namespace GoogleMobileAds.Api
 				return;
 			loaded = false;
 			OnAdOpening?.Invoke(this, EventArgs.Empty);
-			ServiceRunner.Later(() =>
-			{
-				if (!destroyed)
-					OnAdClosed?.Invoke(this, EventArgs.Empty);
-			});
-		}
-
-		public void Destroy()
-		{
-			destroyed = true;
+			ServiceRunner.Later(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
 		}
 	}
 }

@@ -9,7 +9,6 @@ namespace Heyzap
 
 	public static class HeyzapAds
 	{
-		public const int FLAG_NO_OPTIONS = 0;
 		internal const string DefaultTag = "default";
 
 		// Switch a test may set: no network has ads, so fetches report "fetch_failed" and shows "failed".
@@ -142,15 +141,10 @@ namespace Heyzap
 	public static class HZBannerAd
 	{
 		static AdDisplayListener listener;
-		static HZBannerShowOptions loaded;
-		static bool hidden;
-
-		// Where the banner shows ("top" or "bottom"), null while none is on screen.
-		public static string ShownPosition { get { return loaded != null && !hidden ? loaded.Position : null; } }
 
 		static HZBannerAd()
 		{
-			EngineLoop.Resetting += () => { listener = null; loaded = null; hidden = false; };
+			EngineLoop.Resetting += () => { listener = null; };
 		}
 
 		public static void SetDisplayListener(AdDisplayListener l) { listener = l; }
@@ -164,13 +158,11 @@ namespace Heyzap
 					HeyzapAds.Report(listener, "banner-fetch_failed", options.Tag);
 					return;
 				}
-				loaded = options;
-				hidden = false;
 				HeyzapAds.Report(listener, "banner-loaded", options.Tag);
 			});
 		}
 
-		public static void Hide() { hidden = true; }
-		public static void Destroy() { loaded = null; }
+		public static void Hide() { }
+		public static void Destroy() { }
 	}
 }

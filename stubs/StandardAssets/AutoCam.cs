@@ -9,8 +9,6 @@ namespace UnityStandardAssets.Cameras
 		public float turnSpeed = 1f;
 		[SerializeField] Transform m_Target;
 
-		public Transform Target { get { return m_Target; } }
-
 		public void SetTarget(Transform newTransform)
 		{
 			m_Target = newTransform;

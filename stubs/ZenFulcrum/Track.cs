@@ -22,10 +22,6 @@ namespace ZenFulcrum.Track {
 			set { trackEnd = new SimpleTransform(value.position, value.rotation); dirty = true; }
 		}
 
-		public SimpleTransform TrackAbsoluteStart {
-			get { return new SimpleTransform(transform.position, transform.rotation); }
-		}
-
 		public SimpleTransform TrackAbsoluteEnd {
 			get { return ToWorld(trackEnd); }
 			set { TrackEnd = new SimpleTransform(transform.InverseTransformPoint(value.position), Quaternion.Inverse(transform.rotation) * value.rotation); }

@@ -13,14 +13,11 @@ namespace UnityEngine
 	{
 		// Android unless the host says otherwise.
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-		public static bool isEditor => false;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		// The last address OpenURL was given, for a test to read.
 		public static string lastOpenedURL;
 		public static void OpenURL(string url) => lastOpenedURL = url;
-		public static void Quit() => EngineLoop.Quit();
 		public static string loadedLevelName => SceneManager.GetActiveScene().name;
-		public static int loadedLevel => SceneManager.GetActiveScene().buildIndex;
 
 		internal static void Reset()
 		{
@@ -37,17 +34,14 @@ namespace UnityEngine
 		// The host registers what a Resources folder would hold (prefabs kept under an inactive holder, textures, ...).
 		public static void Register(string path, Object asset) => s_Assets[path] = asset;
 		public static Object Load(string path) => s_Assets.TryGetValue(path, out var o) && o != null ? o : null;
-		public static T Load<T>(string path) where T : Object => Load(path) as T;
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message ?? "Null");
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Console.WriteLine("Warning: " + (message ?? "Null"));
 		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Console.WriteLine("Error: " + (message ?? "Null"));
-		public static void LogError(object message, Object context) => LogError(message);
 		public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
 	}
 }

@@ -96,8 +96,6 @@ namespace UnityEngine
 			PlayerPrefs.Save();
 		}
 
-		public static void Pause(bool paused) => SendToAll("OnApplicationPause", paused, true);
-
 		internal static void SendToAll(string msg, object arg, bool hasArg)
 		{
 			foreach (var c in s_Components.ToArray())
@@ -268,12 +266,6 @@ namespace UnityEngine
 
 		internal static void AddInvoke(MonoBehaviour mb, string name, float time, float rate) =>
 			s_Invokes.Add(new InvokeRec { mb = mb, name = name, due = Time.s_Time + time, rate = rate });
-
-		internal static void CancelInvoke(MonoBehaviour mb, string name)
-		{
-			foreach (var r in s_Invokes)
-				if (r.mb == mb && (name == null || r.name == name)) r.dead = true;
-		}
 
 		internal static bool IsInvoking(MonoBehaviour mb, string name) =>
 			s_Invokes.Exists(r => !r.dead && r.mb == mb && (name == null || r.name == name));

@@ -16,10 +16,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { UpdateActive(); }
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (var t in components) AddComponent(t);
-		}
 
 		// Made without messages; the caller activates it (Instantiate builds copies this way).
 		internal GameObject(string name, bool active)
@@ -37,7 +33,6 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public bool isStatic { get; set; }
 		public bool CompareTag(string tag) => this.tag == tag;
-		public Scene scene => new Scene(m_Transform.root.m_GameObject.m_Scene);
 		public bool activeSelf => m_Active;
 		public bool activeInHierarchy => m_ActiveH;
 		[Obsolete("Use activeSelf or activeInHierarchy.")] public bool active { get => m_ActiveH; set => SetActive(value); }
@@ -82,8 +77,7 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var rt in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (rt != null && !rt.IsAbstract && GetComponent(rt) == null) AddComponent(rt);
+				if (rc.m_Type0 != null && !rc.m_Type0.IsAbstract && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 			var c = EngineLoop.NewComponent(this, componentType);
 			if (m_ActiveH) EngineLoop.Wake(c);
 			return c;
@@ -149,14 +143,8 @@ namespace UnityEngine
 		}
 
 		// Calls the named method (private too, with 0 or 1 parameter) on every component of this active object.
-		public void SendMessage(string methodName) => Message(methodName, null, false, SendMessageOptions.RequireReceiver, false);
-		public void SendMessage(string methodName, object value) => Message(methodName, value, true, SendMessageOptions.RequireReceiver, false);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => Message(methodName, value, true, options, false);
 		public void SendMessage(string methodName, SendMessageOptions options) => Message(methodName, null, false, options, false);
-		public void BroadcastMessage(string methodName) => Message(methodName, null, false, SendMessageOptions.RequireReceiver, true);
-		public void BroadcastMessage(string methodName, object value) => Message(methodName, value, true, SendMessageOptions.RequireReceiver, true);
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) => Message(methodName, value, true, options, true);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => Message(methodName, null, false, options, true);
 
 		void Message(string name, object value, bool hasValue, SendMessageOptions options, bool children)
 		{

@@ -16,7 +16,6 @@ namespace UnityEngine
 
 		public virtual string name { get => m_Name; set => m_Name = value; }
 		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() => m_Id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		// A destroyed object compares equal to null, as the engine's objects do.
@@ -41,9 +40,7 @@ namespace UnityEngine
 
 		// Destroyed at the end of the frame (or t scaled seconds later).
 		public static void Destroy(Object obj) => EngineLoop.QueueDestroy(obj, 0f);
-		public static void Destroy(Object obj, float t) => EngineLoop.QueueDestroy(obj, t);
 		public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => EngineLoop.DestroyNow(obj);
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -53,17 +50,12 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, default, default, true);
 		public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, default, default, false);
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, false, default, default, instantiateInWorldSpace);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, true, position, rotation, true);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, true, position, rotation, true);
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
 		// Searches cover components and GameObjects of active objects only.
-		public static Object[] FindObjectsOfType(Type type) => Find(type, false).ToArray();
 		public static Object FindObjectOfType(Type type) { var l = Find(type, true); return l.Count > 0 ? l[0] : null; }
 		public static T[] FindObjectsOfType<T>() where T : Object => Find(typeof(T), false).ConvertAll(o => (T)o).ToArray();
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));

@@ -21,8 +21,6 @@ namespace UnityEngine.SceneManagement
 
 		public string name => m_Rec?.name;
 		public int buildIndex => m_Rec?.buildIndex ?? -1;
-		public bool isLoaded => m_Rec != null && m_Rec.loaded;
-		public bool IsValid() => m_Rec != null;
 		public static bool operator ==(Scene a, Scene b) => a.m_Rec == b.m_Rec;
 		public static bool operator !=(Scene a, Scene b) => a.m_Rec != b.m_Rec;
 		public override bool Equals(object o) => o is Scene s && s == this;
@@ -81,8 +79,6 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => Request(sceneBuildIndex, "#" + sceneBuildIndex, mode, true);
 		public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Request(s_Build.IndexOf(sceneName), sceneName, mode, false);
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => Request(sceneBuildIndex, "#" + sceneBuildIndex, mode, false);
 
 		static AsyncOperation Request(int index, string what, LoadSceneMode mode, bool sync)
 		{
@@ -123,7 +119,6 @@ namespace UnityEngine.SceneManagement
 				s_Loaded.Clear();
 				EngineLoop.DestroyScenes();
 				s_Active = rec;
-				Time.s_LevelLoad = Time.s_Time;
 			}
 			s_Loaded.Add(rec);
 			op.progress = 1f;

@@ -5,18 +5,14 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double s_Time, s_Unscaled, s_Real, s_Fixed, s_LevelLoad;
+		internal static double s_Time, s_Real, s_Fixed;
 		internal static float s_Delta, s_UnscaledDelta, s_FixedDelta = 0.02f, s_Scale = 1f;
 		internal static int s_Frame;
 		internal static bool s_InFixed;
 
 		public static float time => (float)(s_InFixed ? s_Fixed : s_Time);
 		public static float deltaTime => s_InFixed ? s_FixedDelta : s_Delta;
-		public static float unscaledTime => (float)s_Unscaled;
 		public static float unscaledDeltaTime => s_UnscaledDelta;
-		public static float realtimeSinceStartup => (float)s_Real;
-		public static float fixedTime => (float)s_Fixed;
-		public static float timeSinceLevelLoad => (float)(s_Time - s_LevelLoad);
 		public static int frameCount => s_Frame;
 		public static float timeScale { get => s_Scale; set => s_Scale = Math.Max(0f, value); }
 		public static float fixedDeltaTime { get => s_FixedDelta; set => s_FixedDelta = Math.Max(1e-4f, value); }
@@ -27,7 +23,6 @@ namespace UnityEngine
 			s_UnscaledDelta = dt;
 			s_Delta = dt * s_Scale;
 			s_Time += s_Delta;
-			s_Unscaled += dt;
 			s_Real += dt;
 		}
 
@@ -42,7 +37,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			s_Time = s_Unscaled = s_Real = s_Fixed = s_LevelLoad = 0;
+			s_Time = s_Real = s_Fixed = 0;
 			s_Delta = s_UnscaledDelta = 0f;
 			s_FixedDelta = 0.02f;
 			s_Scale = 1f;

@@ -43,7 +43,6 @@ namespace UnityEngine
 				return (object)m_Parent == null ? m : m_Parent.localToWorldMatrix * m;
 			}
 		}
-		public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -67,7 +66,6 @@ namespace UnityEngine
 		}
 
 		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-		public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
 		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
@@ -75,35 +73,17 @@ namespace UnityEngine
 			if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
 		}
 
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(eulers), relativeTo);
 		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(xAngle, yAngle, zAngle), relativeTo);
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Turn(Quaternion.AngleAxis(angle, axis), relativeTo);
 		void Turn(Quaternion q, Space relativeTo)
 		{
 			if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
 			else rotation = q * rotation;
 		}
 
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			var q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-
 		public Transform parent { get => m_Parent; set => SetParent(value, true); }
 		public Transform root { get { var t = this; while ((object)t.m_Parent != null) t = t.m_Parent; return t; } }
 		public int childCount => m_Children.Count;
 		public Transform GetChild(int index) => m_Children[index];
-		public bool IsChildOf(Transform parent)
-		{
-			for (var t = this; (object)t != null; t = t.m_Parent)
-				if (t == parent) return true;
-			return false;
-		}
 
 		public void SetParent(Transform p) => SetParent(p, true);
 		// Keeps the world pose (and lossy scale) unless told otherwise; the object keeps its scene when it becomes a root.

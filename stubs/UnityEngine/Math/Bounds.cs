@@ -10,7 +10,6 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
-		public Vector3 size => extents * 2f;
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
 
@@ -65,22 +64,9 @@ namespace UnityEngine
 		public override string ToString() => $"Origin: {m_Origin}, Dir: {m_Direction}";
 	}
 
-	public struct Rect
-	{
-		public float x, y, width, height;
-
-		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-	}
+	public struct Rect { }
 
 	// A bit per layer (GameObject.layer 0..31).
 	[Serializable]
-	public struct LayerMask
-	{
-		int m_Mask;
-
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
-		public static implicit operator int(LayerMask m) => m.m_Mask;
-		public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
-	}
+	public struct LayerMask { }
 }

@@ -55,8 +55,6 @@ namespace UnityEngine
 			return a > 359.9999f ? 0f : a + 0f; // + 0 turns -0 into 0
 		}
 
-		public Quaternion normalized => Normalize(this);
-
 		public static Quaternion Normalize(Quaternion q)
 		{
 			float m = (float)Math.Sqrt(Dot(q, q));
@@ -69,12 +67,6 @@ namespace UnityEngine
 		{
 			float n = Dot(q, q);
 			return n < Mathf.Epsilon ? identity : new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-		}
-
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Math.Min(Math.Abs(Dot(Normalize(a), Normalize(b))), 1f);
-			return d > 0.999999f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
 		}
 
 		// Rotation whose forward (Z) is along forward and whose up is as near to up as possible.

@@ -20,7 +20,7 @@ namespace UnityEngine
 		internal Animation owner;
 		public string name;
 		public AnimationClip clip;
-		public float speed = 1f, time, weight = 1f;
+		public float speed = 1f, time;
 		public bool enabled;
 		public WrapMode wrapMode;
 		public float length => clip != null ? clip.length : 0f;
@@ -69,13 +69,10 @@ namespace UnityEngine
 			s.clip = clip;
 		}
 
-		public int GetClipCount() => S.Count;
-
 		public bool isPlaying => S.Exists(s => s.enabled);
 		public bool IsPlaying(string name) => this[name]?.enabled == true;
 
 		public bool Play() => defaultClip != null && Play(defaultClip.name);
-		public bool Play(PlayMode mode) => Play();
 		public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
 		{
 			var s = this[animation];
@@ -87,14 +84,10 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) => Play(animation, mode);
-
-		public void Stop() { foreach (var s in S) Halt(s); }
 		public void Stop(string name) { var s = this[name]; if (s != null) Halt(s); }
 		static void Halt(AnimationState s) { s.enabled = false; s.time = 0f; }
 
 		public void Rewind() { foreach (var s in S) s.time = 0f; }
-		public void Rewind(string name) { var s = this[name]; if (s != null) s.time = 0f; }
 
 		public IEnumerator GetEnumerator() => S.ToArray().GetEnumerator();
 

@@ -15,7 +15,6 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
-		public bool applyRootMotion;
 
 		class Store
 		{
@@ -49,13 +48,8 @@ namespace UnityEngine
 
 		public void SetBool(string name, bool value) => D.p[name] = value;
 		public bool GetBool(string name) => Get<bool>(name);
-		public void SetFloat(string name, float value) => D.p[name] = value;
-		public float GetFloat(string name) => Get<float>(name);
-		public void SetInteger(string name, int value) => D.p[name] = value;
-		public int GetInteger(string name) => Get<int>(name);
 		// A trigger stays set until reset (no state machine consumes it here); GetBool reads it.
 		public void SetTrigger(string name) => D.p[name] = true;
-		public void ResetTrigger(string name) => D.p[name] = false;
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
@@ -71,10 +65,8 @@ namespace UnityEngine
 		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) => D.ikPos[(int)goal] = goalPosition;
 		public Vector3 GetIKPosition(AvatarIKGoal goal) => D.ikPos[(int)goal];
 		public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) => D.ikRot[(int)goal] = goalRotation;
-		public Quaternion GetIKRotation(AvatarIKGoal goal) => D.ikRot[(int)goal];
 		public void SetIKPositionWeight(AvatarIKGoal goal, float value) => D.ikPosW[(int)goal] = Mathf.Clamp01(value);
 		public float GetIKPositionWeight(AvatarIKGoal goal) => D.ikPosW[(int)goal];
 		public void SetIKRotationWeight(AvatarIKGoal goal, float value) => D.ikRotW[(int)goal] = Mathf.Clamp01(value);
-		public float GetIKRotationWeight(AvatarIKGoal goal) => D.ikRotW[(int)goal];
 	}
 }

@@ -11,8 +11,8 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool loop, mute, playOnAwake = true;
-		public float volume = 1f, pitch = 1f, time;
+		public bool loop, playOnAwake = true;
+		public float pitch = 1f, time;
 		// Host-facing: the last clip given to PlayOneShot, its volume scale and how many were fired.
 		public AudioClip lastOneShot;
 		public float lastOneShotVolume;
@@ -38,8 +38,6 @@ namespace UnityEngine
 		}
 
 		public void Stop() { playing = paused = false; time = 0f; }
-		public void Pause() { paused = playing; }
-		public void UnPause() { paused = false; }
 
 		void OnEnable() { if (playOnAwake && clip != null) Play(); }
 		void OnDisable() { Stop(); }

@@ -47,14 +47,11 @@ namespace UnityEngine
 
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-		public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
 
-		public bool HasProperty(string name) => props.ContainsKey(Shader.PropertyToID(name));
 		public void SetColor(string name, Color value) => SetColor(Shader.PropertyToID(name), value);
 		public void SetColor(int id, Color value) => props[id] = value;
 		public Color GetColor(string name) => GetColor(Shader.PropertyToID(name));
 		public Color GetColor(int id) => Get(id, Color.white);
-		public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
 		public void SetFloat(int id, float value) => props[id] = value;
 		public float GetFloat(string name) => GetFloat(Shader.PropertyToID(name));
 		public float GetFloat(int id) => Get(id, 0f);
@@ -100,28 +97,14 @@ namespace UnityEngine
 		public Vector3[] normals { get => (Vector3[])n.Clone(); set => n = (Vector3[])value.Clone(); }
 		public Vector2[] uv { get => (Vector2[])u.Clone(); set => u = (Vector2[])value.Clone(); }
 		public int[] triangles { get => (int[])t.Clone(); set => t = (int[])value.Clone(); }
-		public Color[] colors { get => (Color[])c.Clone(); set => c = (Color[])value.Clone(); }
-		public int vertexCount => v.Length;
 
 		public void Clear() { v = new Vector3[0]; n = new Vector3[0]; u = new Vector2[0]; t = new int[0]; c = new Color[0]; }
-
-		internal Mesh Copy() => new Mesh { name = name, v = v, n = n, u = u, t = t, c = c };
 	}
 
 	public class MeshFilter : Component
 	{
-		Mesh shared, own;
+		Mesh shared;
 		public Mesh sharedMesh { get => shared; set => shared = value; }
-		// The first read gives this filter its own copy of the shared mesh (or a new empty one).
-		public Mesh mesh
-		{
-			get
-			{
-				if (shared == null || shared != own) { own = shared == null ? new Mesh() : shared.Copy(); if (shared != null) own.name = shared.name + " (Instance)"; shared = own; }
-				return own;
-			}
-			set { shared = own = value; }
-		}
 	}
 
 	public class Renderer : Component
@@ -132,7 +115,6 @@ namespace UnityEngine
 		internal Color emissive;
 
 		public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
-		public Material[] sharedMaterials { get => (Material[])mats.Clone(); set => mats = (Material[])value.Clone(); }
 
 		// The first read of a slot swaps its shared material for a copy owned by this renderer.
 		Material Own(int i)
@@ -149,32 +131,19 @@ namespace UnityEngine
 			get => mats.Length > 0 ? Own(0) : null;
 			set { sharedMaterial = value; owned.Add(value); }
 		}
-
-		public Material[] materials
-		{
-			get { for (int i = 0; i < mats.Length; i++) Own(i); return (Material[])mats.Clone(); }
-			set { mats = (Material[])value.Clone(); owned.AddRange(mats); }
-		}
 	}
 
 	public class MeshRenderer : Renderer { }
 
-	public class SkinnedMeshRenderer : Renderer
-	{
-		public Mesh sharedMesh;
-	}
+	public class SkinnedMeshRenderer : Renderer { }
 
 	public class LineRenderer : Renderer
 	{
 		Vector3[] points = new Vector3[2];
-		public float startWidth = 1f, endWidth = 1f;
-		public bool useWorldSpace = true;
 
-		public int positionCount { get => points.Length; set => System.Array.Resize(ref points, Mathf.Max(0, value)); }
-		// Like the engine, an index outside positionCount is ignored.
+		// Like the engine, an index outside the line's points is ignored.
 		public void SetPosition(int index, Vector3 position) { if (index >= 0 && index < points.Length) points[index] = position; }
 		public Vector3 GetPosition(int index) => points[index];
-		public void SetPositions(Vector3[] positions) { positionCount = positions.Length; positions.CopyTo(points, 0); }
 	}
 
 	// A system loops by default, so it plays from Play until Stop.
@@ -182,13 +151,9 @@ namespace UnityEngine
 	{
 		bool playing, paused;
 		public bool isPlaying => playing && !paused;
-		public bool isPaused => paused;
 
 		ParticleSystem[] Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
 		public void Play(bool withChildren = true) { foreach (var p in Systems(withChildren)) { p.playing = true; p.paused = false; } }
-		public void Stop(bool withChildren = true) { foreach (var p in Systems(withChildren)) p.playing = p.paused = false; }
-		public void Pause(bool withChildren = true) { foreach (var p in Systems(withChildren)) p.paused = p.playing; }
-		public void Clear(bool withChildren = true) { }
 	}
 
 	public static class DynamicGI
@@ -204,10 +169,6 @@ namespace UnityEngine
 		public static Color color { get; set; }
 		public static Matrix4x4 matrix { get; set; }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
 
 	public static class QualitySettings

@@ -55,40 +55,11 @@ namespace UnityEngine
 		public float height { get; set; } = 2f;
 		public float radius { get; set; } = 0.5f;
 		public Vector3 center { get; set; }
-		public float skinWidth { get; set; } = 0.08f;
-		public bool isGrounded { get; private set; }
 
 		internal override void LocalBox(out Vector3 c, out Vector3 s)
 		{
 			c = center;
 			s = new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f);
-		}
-
-		public CollisionFlags Move(Vector3 motion)
-		{
-			Vector3 start = transform.position;
-			float bottom0 = bounds.min.y;
-			transform.position = start + motion;
-			isGrounded = false;
-			if (motion.y <= 0f)
-			{
-				Bounds b = bounds;
-				float ground = float.NegativeInfinity;
-				foreach (Collider c in Physics.Live())
-				{
-					if (c.isTrigger || c.transform.IsChildOf(transform)) continue;
-					Bounds o = c.bounds;
-					if (o.min.x > b.max.x || o.max.x < b.min.x || o.min.z > b.max.z || o.max.z < b.min.z) continue;
-					float top = o.max.y;
-					if (top <= bottom0 + 1e-3f && top >= b.min.y - skinWidth && top > ground) ground = top;
-				}
-				if (ground > float.NegativeInfinity)
-				{
-					transform.position += new Vector3(0f, ground - b.min.y, 0f);
-					isGrounded = true;
-				}
-			}
-			return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
 		}
 	}
 }

@@ -137,9 +137,6 @@ namespace UnityEngine
 				rb.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-			=> Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, q);
-
 		// Nearest box the ray enters within maxDistance; a box the ray starts inside is not hit, as in the engine.
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
 		{

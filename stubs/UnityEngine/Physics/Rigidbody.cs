@@ -17,9 +17,6 @@ namespace UnityEngine
 		// Applied at the next fixed step: per-second changes and instant changes.
 		Vector3 accel, dv, angAccel, dw;
 
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
 		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) { Add(f, mode, ref accel, ref dv); }
 		public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(f), mode); }
 		// No inertia tensor here: a torque turns the body as a force moves it (divided by mass).

@@ -6,11 +6,7 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface IUserProfile
-	{
-		string userName { get; }
-		string id { get; }
-	}
+	public interface IUserProfile { }
 
 	public interface ILocalUser : IUserProfile
 	{
@@ -28,8 +24,6 @@ namespace UnityEngine.SocialPlatforms
 
 	internal class LocalUser : ILocalUser
 	{
-		public string userName { get { return "Player"; } }
-		public string id { get { return LocalScoreStore.LocalUserId; } }
 		public bool authenticated { get; private set; }
 
 		public void Authenticate(Action<bool> callback)

@@ -38,28 +38,10 @@ namespace UnityEngine.UI
 		[SerializeField] float m_Value;
 		[SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
-		public float minValue
-		{
-			get { return m_MinValue; }
-			set { m_MinValue = value; Set(m_Value); }
-		}
-
-		public float maxValue
-		{
-			get { return m_MaxValue; }
-			set { m_MaxValue = value; Set(m_Value); }
-		}
-
 		public float value
 		{
 			get { return m_Value; }
 			set { Set(value); }
-		}
-
-		public SliderEvent onValueChanged
-		{
-			get { return m_OnValueChanged; }
-			set { m_OnValueChanged = value; }
 		}
 
 		// Clamps into the range and raises onValueChanged only when the value really changes.
