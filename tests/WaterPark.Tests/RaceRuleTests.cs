@@ -78,6 +78,23 @@ public class RaceRuleTests : EngineTest
 	}
 
 	[Fact]
+	public void AWinDownTheMiddleMissesTheCoinStarAndKeepsTheBestSaved()
+	{
+		PlayerPrefs.SetInt("StarStage0", 3);
+		RaceRun.Install();
+		RaceRun.Finish(RaceRun.Start(0));
+		SlideGameplayManager race = Object.FindObjectOfType<SlideGameplayManager>();
+
+		Assert.True(race.WinPanel.activeSelf);
+		Assert.True(Get<GameObject>(race, "Star2").activeSelf);
+		Assert.False(Get<GameObject>(race, "Star3").activeSelf);
+		Assert.Equal(3, PlayerPrefs.GetInt("StarStage0"));
+		Assert.Equal("Total reward: 0 cash", race.CashRewardText[0].text);
+		Assert.Equal(1, StageSelection.Instance.UnlockedLevel);
+		NoScriptErrors();
+	}
+
+	[Fact]
 	public void EachVideoBonusRaisesTheRewardOnceAndPaysTheDifference()
 	{
 		RaceScenes.Install();
