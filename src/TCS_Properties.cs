@@ -1,23 +1,7 @@
-using UnityEngine;
-
-// Game-wide settings of the car game, read when a car-game scene wakes; one shared instance, back to defaults on an engine reset.
+// Game-wide settings of the car game, read when a car-game scene wakes; one shared instance.
 public class TCS_Properties
 {
-	static TCS_Properties instance;
-	public static TCS_Properties Instance
-	{
-		get
-		{
-			if (instance == null)
-				instance = new TCS_Properties();
-			return instance;
-		}
-	}
-
-	static TCS_Properties()
-	{
-		EngineLoop.Resetting += () => instance = null;
-	}
+	public static readonly TCS_Properties Instance = new TCS_Properties();
 
 	public float timeScale = 1f;
 }
