@@ -13,33 +13,25 @@ namespace Heyzap
 
 		// Switch a test may set: no network has ads, so fetches report "fetch_failed" and shows "failed".
 		public static bool AdsOff;
-		public static string PublisherId { get; private set; }
 		public static bool DebugLogs { get; private set; }
-		public static bool ThirdPartyDebugLogs { get; private set; }
-		public static bool ExpensiveWorkPaused { get; private set; }
-		public static bool TestSuiteShown { get; private set; }
 
 		static HeyzapAds()
 		{
 			EngineLoop.Resetting += () =>
 			{
-				AdsOff = DebugLogs = ThirdPartyDebugLogs = ExpensiveWorkPaused = TestSuiteShown = false;
-				PublisherId = null;
+				AdsOff = DebugLogs = false;
 			};
 		}
 
-		public static void Start(string publisherId, int flags)
-		{
-			PublisherId = publisherId;
-		}
-
-		public static void ShowMediationTestSuite() { TestSuiteShown = true; }
+		// No networks, test suite or third-party logs stand behind these.
+		public static void Start(string publisherId, int flags) { }
+		public static void ShowMediationTestSuite() { }
 		public static void ShowDebugLogs() { DebugLogs = true; }
 		public static void HideDebugLogs() { DebugLogs = false; }
-		public static void ShowThirdPartyDebugLogs() { ThirdPartyDebugLogs = true; }
-		public static void HideThirdPartyDebugLogs() { ThirdPartyDebugLogs = false; }
-		public static void PauseExpensiveWork() { ExpensiveWorkPaused = true; }
-		public static void ResumeExpensiveWork() { ExpensiveWorkPaused = false; }
+		public static void ShowThirdPartyDebugLogs() { }
+		public static void HideThirdPartyDebugLogs() { }
+		public static void PauseExpensiveWork() { }
+		public static void ResumeExpensiveWork() { }
 
 		internal static void Report(AdDisplayListener listener, string state, string tag)
 		{

@@ -14,16 +14,14 @@ namespace UnityEngine
 		// Android unless the host says otherwise.
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		// The last address OpenURL was given, for a test to read.
-		public static string lastOpenedURL;
-		public static void OpenURL(string url) => lastOpenedURL = url;
+		// No browser here.
+		public static void OpenURL(string url) { }
 		public static string loadedLevelName => SceneManager.GetActiveScene().name;
 
 		internal static void Reset()
 		{
 			platform = RuntimePlatform.Android;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			lastOpenedURL = null;
 		}
 	}
 

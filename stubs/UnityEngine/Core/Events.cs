@@ -5,10 +5,9 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-	// Listeners are called in the order added; one added or removed during Invoke takes effect on the next Invoke.
+	// Listeners are called in the order added; one added during Invoke is called from the next Invoke.
 	[Serializable]
 	public class UnityEvent
 	{
@@ -18,17 +17,6 @@ namespace UnityEngine.Events
 		public void Invoke()
 		{
 			foreach (var c in m_Calls.ToArray()) c();
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0>
-	{
-		List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
-
-		public void Invoke(T0 arg0)
-		{
-			foreach (var c in m_Calls.ToArray()) c(arg0);
 		}
 	}
 }

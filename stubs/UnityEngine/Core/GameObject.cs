@@ -143,12 +143,12 @@ namespace UnityEngine
 		}
 
 		// Calls the named method (private too, with 0 or 1 parameter) on every component of this active object.
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => Message(methodName, value, true, options, false);
-		public void SendMessage(string methodName, SendMessageOptions options) => Message(methodName, null, false, options, false);
+		public void SendMessage(string methodName, object value, SendMessageOptions options) => Message(methodName, value, true, options);
+		public void SendMessage(string methodName, SendMessageOptions options) => Message(methodName, null, false, options);
 
-		void Message(string name, object value, bool hasValue, SendMessageOptions options, bool children)
+		void Message(string name, object value, bool hasValue, SendMessageOptions options)
 		{
-			var targets = children ? GetComponentsInChildren(typeof(Component)) : m_ActiveH ? m_Components.ToArray() : new Component[0];
+			var targets = m_ActiveH ? m_Components.ToArray() : new Component[0];
 			bool got = false;
 			foreach (var c in targets)
 				if (!c.m_Destroyed && EngineLoop.Send(c, name, value, hasValue)) got = true;

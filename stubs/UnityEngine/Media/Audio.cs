@@ -13,31 +13,23 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop, playOnAwake = true;
 		public float pitch = 1f, time;
-		// Host-facing: the last clip given to PlayOneShot, its volume scale and how many were fired.
+		// Host-facing: the last clip given to PlayOneShot.
 		public AudioClip lastOneShot;
-		public float lastOneShotVolume;
-		public int oneShotCount;
-		bool playing, paused;
+		bool playing;
 
-		public bool isPlaying => playing && !paused;
+		public bool isPlaying => playing;
 
 		public void Play()
 		{
 			if (clip == null) return;
 			time = 0f;
 			playing = true;
-			paused = false;
 		}
 
-		public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-			lastOneShot = clip;
-			lastOneShotVolume = volumeScale;
-			oneShotCount++;
-		}
+		public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
+		public void PlayOneShot(AudioClip clip, float volumeScale) => lastOneShot = clip;
 
-		public void Stop() { playing = paused = false; time = 0f; }
+		public void Stop() { playing = false; time = 0f; }
 
 		void OnEnable() { if (playOnAwake && clip != null) Play(); }
 		void OnDisable() { Stop(); }

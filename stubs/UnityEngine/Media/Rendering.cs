@@ -90,7 +90,6 @@ namespace UnityEngine
 		Vector3[] v = new Vector3[0], n = new Vector3[0];
 		Vector2[] u = new Vector2[0];
 		int[] t = new int[0];
-		Color[] c = new Color[0];
 
 		// Like the engine, the arrays are copied in and out.
 		public Vector3[] vertices { get => (Vector3[])v.Clone(); set => v = (Vector3[])value.Clone(); }
@@ -98,7 +97,7 @@ namespace UnityEngine
 		public Vector2[] uv { get => (Vector2[])u.Clone(); set => u = (Vector2[])value.Clone(); }
 		public int[] triangles { get => (int[])t.Clone(); set => t = (int[])value.Clone(); }
 
-		public void Clear() { v = new Vector3[0]; n = new Vector3[0]; u = new Vector2[0]; t = new int[0]; c = new Color[0]; }
+		public void Clear() { v = new Vector3[0]; n = new Vector3[0]; u = new Vector2[0]; t = new int[0]; }
 	}
 
 	public class MeshFilter : Component
@@ -146,14 +145,13 @@ namespace UnityEngine
 		public Vector3 GetPosition(int index) => points[index];
 	}
 
-	// A system loops by default, so it plays from Play until Stop.
+	// A system loops by default, so once played it keeps playing.
 	public class ParticleSystem : Component
 	{
-		bool playing, paused;
-		public bool isPlaying => playing && !paused;
+		public bool isPlaying { get; private set; }
 
-		ParticleSystem[] Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
-		public void Play(bool withChildren = true) { foreach (var p in Systems(withChildren)) { p.playing = true; p.paused = false; } }
+		// With its children, as the engine's Play() does.
+		public void Play() { foreach (var p in GetComponentsInChildren<ParticleSystem>()) p.isPlaying = true; }
 	}
 
 	public static class DynamicGI

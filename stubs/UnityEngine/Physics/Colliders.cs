@@ -1,8 +1,6 @@
 // Stand-in for the Unity engine's colliders (UnityEngine): Collider, BoxCollider and CharacterController as boxes in world space.
 namespace UnityEngine
 {
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
-
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
@@ -49,7 +47,7 @@ namespace UnityEngine
 		internal override void LocalBox(out Vector3 c, out Vector3 s) { c = center; s = size; }
 	}
 
-	// A capsule standing on Y, seen as its box. Move moves the transform and stops on the top of a solid collider below.
+	// A capsule standing on Y, seen as its box.
 	public class CharacterController : Collider
 	{
 		public float height { get; set; } = 2f;

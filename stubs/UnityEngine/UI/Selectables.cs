@@ -1,4 +1,4 @@
-// Stand-in for the Unity UI controls (UnityEngine.UI): Selectable, Button, Slider and ScrollRect as state plus their events; no input routing or layout.
+// Stand-in for the Unity UI controls (UnityEngine.UI): Selectable, Button, Slider and ScrollRect as state, with the button's click event; no input routing or layout.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -31,27 +31,15 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		public class SliderEvent : UnityEvent<float> { }
-
 		[SerializeField] float m_MinValue;
 		[SerializeField] float m_MaxValue = 1f;
 		[SerializeField] float m_Value;
-		[SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
+		// Clamped into the range.
 		public float value
 		{
 			get { return m_Value; }
-			set { Set(value); }
-		}
-
-		// Clamps into the range and raises onValueChanged only when the value really changes.
-		void Set(float v)
-		{
-			v = Mathf.Clamp(v, m_MinValue, m_MaxValue);
-			if (m_Value == v)
-				return;
-			m_Value = v;
-			m_OnValueChanged.Invoke(v);
+			set { m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); }
 		}
 	}
 
