@@ -24,12 +24,18 @@ public static class Program
 		EngineLoop.Quit();
 	}
 
-	// Picks a race on the menu and runs it to its result, steering left through the coins.
-	public static SlideGameplayManager Race(int index)
+	// Presses the menu's button of that race.
+	public static void Pick(int index)
 	{
 		foreach (StageUI stage in UnityEngine.Object.FindObjectsOfType<StageUI>())
 			if (SceneBuilder.Get<int>(stage, "stageIndex") == index)
 				stage.StageSelected();
+	}
+
+	// Picks a race on the menu and runs it to its result, steering left through the coins.
+	public static SlideGameplayManager Race(int index)
+	{
+		Pick(index);
 		SlideGameplayManager gameplay = null;
 		GameObject result = null;
 		string countdown = "";

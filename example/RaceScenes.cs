@@ -118,7 +118,7 @@ public static class RaceScenes
 		spawner.SetActive(true);
 	}
 
-	public static GameObject Trigger(string name, Vector3 position, Vector3 size, string tag, Transform parent = null)
+	public static GameObject Trigger(string name, Vector3 position, Vector3 size, string tag = null, Transform parent = null)
 	{
 		GameObject go = Obj(name, parent, tag);
 		go.transform.localPosition = position;

@@ -56,11 +56,6 @@ static class BuilderScene
 
 public class BuilderTests : EngineTest
 {
-	static void Near(Vector3 expected, Vector3 actual)
-	{
-		Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
-	}
-
 	[Fact]
 	public void PlacedPiecesJoinTheChainWhereTheLastOneEnds()
 	{

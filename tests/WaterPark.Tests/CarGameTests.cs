@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -23,15 +22,15 @@ class CarScene
 
 	public CarScene(Mode mode, int level = 0, float drain = 1f, float crashDamage = 10f)
 	{
-		Sun = Root<Light>("Sun", s => s.flare = new Flare());
-		Cam = Root<TCS_VehicleCamera>("Main Camera", c => { c.gameObject.AddComponent<Camera>(); c.gameObject.AddComponent<FlareLayer>(); }).transform;
-		Root<TCS_ArenaHandler>("Arena", null);
-		Root<TCS_PlayerVehicles>("Vehicles", v => v.vehicles = new[] {
+		Sun = EffectScene.Woken<Light>("Sun", s => s.flare = new Flare());
+		Cam = EffectScene.Woken<TCS_VehicleCamera>("Main Camera", c => { c.gameObject.AddComponent<Camera>(); c.gameObject.AddComponent<FlareLayer>(); }).transform;
+		EffectScene.Woken<TCS_ArenaHandler>("Arena", null);
+		EffectScene.Woken<TCS_PlayerVehicles>("Vehicles", v => v.vehicles = new[] {
 			new TCS_PlayerVehicles.Vehicle { vehicle = Car("Buggy", drain, crashDamage) },
 			new TCS_PlayerVehicles.Vehicle { vehicle = Car("Jeep", drain, crashDamage) } });
-		Panel = Root<TCS_GameOverPanel>("Game Over", Fill);
-		Laser = Root<LineRenderer>("Laser", l => { l.enabled = false; l.gameObject.AddComponent<AudioSource>(); });
-		Weapons = Root<WeaponsAndPowerUps>("Weapons", w =>
+		Panel = EffectScene.Woken<TCS_GameOverPanel>("Game Over", Fill);
+		Laser = EffectScene.Woken<LineRenderer>("Laser", l => { l.enabled = false; l.gameObject.AddComponent<AudioSource>(); });
+		Weapons = EffectScene.Woken<WeaponsAndPowerUps>("Weapons", w =>
 		{
 			Fill(w);
 			Object.DestroyImmediate(w.PlayerHandler.gameObject);
@@ -45,26 +44,15 @@ class CarScene
 		});
 		if (mode == Mode.highwayMode)
 		{
-			Roads = Root<TCS_RoadPooling>("Roads", p => p.roads = Row(p.transform, "Road", 0f, 100f, 0f, null)).roads;
-			Traffic = Root<TCS_TrafficPooling>("Traffic", p => p.trafficCars = Row(p.transform, "Traffic Car", 60f, 40f, 4f, null)).trafficCars;
-			Coins = Root<TCS_CoinsPooling>("Coins", p => { p.lanes = new[] { 0f }; p.coins = Row(p.transform, "Coin", 20f, 20f, 0f, "Coin"); }).coins;
+			Roads = EffectScene.Woken<TCS_RoadPooling>("Roads", p => p.roads = Row(p.transform, "Road", 0f, 100f, 0f, null)).roads;
+			Traffic = EffectScene.Woken<TCS_TrafficPooling>("Traffic", p => p.trafficCars = Row(p.transform, "Traffic Car", 60f, 40f, 4f, null)).trafficCars;
+			Coins = EffectScene.Woken<TCS_CoinsPooling>("Coins", p => { p.lanes = new[] { 0f }; p.coins = Row(p.transform, "Coin", 20f, 20f, 0f, "Coin"); }).coins;
 		}
-		Gameplay = Root<TCS_GameplayHandler>("Gameplay", g => { Fill(g); g._gameType = mode; g.CurrentLevel = level; });
+		Gameplay = EffectScene.Woken<TCS_GameplayHandler>("Gameplay", g => { Fill(g); g._gameType = mode; g.CurrentLevel = level; });
 	}
 
 	public TCS_PlayerHandler Player => Object.FindObjectOfType<TCS_PlayerHandler>();
 	public bool Started => Get<bool>(Gameplay, "gameStarted");
-
-	// Built inactive, its fields set, then woken, as a scene's object is.
-	public static T Root<T>(string name, Action<T> setup) where T : Component
-	{
-		GameObject go = Obj(name);
-		go.SetActive(false);
-		T c = go.AddComponent<T>();
-		setup?.Invoke(c);
-		go.SetActive(true);
-		return c;
-	}
 
 	static RCC_CarControllerV3 Car(string name, float drain, float crashDamage)
 	{
@@ -81,7 +69,7 @@ class CarScene
 
 	public static RCC_AICarController AiCar(Vector3 position, float yaw)
 	{
-		return Root<RCC_AICarController>("AI Car", ai =>
+		return EffectScene.Woken<RCC_AICarController>("AI Car", ai =>
 		{
 			GameObject go = ai.gameObject;
 			go.tag = "AiCar";
@@ -94,7 +82,7 @@ class CarScene
 
 	public static PowerUp Pickups(PowerUp.PowerUpType type, Vector3 position, bool shown)
 	{
-		PowerUp pickup = Root<PowerUp>("Power Up " + type, p =>
+		PowerUp pickup = EffectScene.Woken<PowerUp>("Power Up " + type, p =>
 		{
 			p.type = type;
 			p.transform.position = position;
@@ -120,7 +108,7 @@ class CarScene
 
 	public static Image Icon<T>(Sprite on, Sprite off) where T : Component
 	{
-		return Root<Image>(typeof(T).Name, image =>
+		return EffectScene.Woken<Image>(typeof(T).Name, image =>
 		{
 			image.sprite = off;
 			Set(image.gameObject.AddComponent<T>(), "onSprite", on);
@@ -359,7 +347,7 @@ public class CarGameTests : EngineTest
 	[Fact]
 	public void SirenFlashesItsGroupsInTurnAndShowroomDriftsToRandomColours()
 	{
-		TCS_LightsSiren siren = CarScene.Root<TCS_LightsSiren>("Police Car", s => { Fill(s); s.sirenOn = true; });
+		TCS_LightsSiren siren = EffectScene.Woken<TCS_LightsSiren>("Police Car", s => { Fill(s); s.sirenOn = true; });
 		Light one = siren.lightGroup1[0], two = siren.lightGroup2[0];
 		float peakOne = 0f, peakTwo = 0f;
 		void Peaks(float from, float to)
@@ -378,7 +366,7 @@ public class CarGameTests : EngineTest
 		Peaks(1.5f, 2f);
 		Assert.True(peakTwo > 2f && peakOne < 0.5f);
 
-		TCS_LightsShowroom showroom = CarScene.Root<TCS_LightsShowroom>("Showroom", s =>
+		TCS_LightsShowroom showroom = EffectScene.Woken<TCS_LightsShowroom>("Showroom", s =>
 		{
 			Fill(s);
 			s.lightsMain.AddComponent<MeshRenderer>();
@@ -403,7 +391,7 @@ public class CarGameTests : EngineTest
 	[Fact]
 	public void ModesZeroAndOneAreOwnedAtFirstStartAndAPurchaseUnlocksAnother()
 	{
-		TCS_LevelHandler handler = CarScene.Root<TCS_LevelHandler>("Modes", h =>
+		TCS_LevelHandler handler = EffectScene.Woken<TCS_LevelHandler>("Modes", h =>
 		{
 			h.levels = new GameObject[0];
 			h.modes = new GameObject[3];
@@ -429,7 +417,7 @@ public class CarGameTests : EngineTest
 	[Fact]
 	public void ErrorMessageShowsAndHidesAfterThreeSeconds()
 	{
-		TCS_Error error = CarScene.Root<TCS_Error>("Error", e => { Fill(e); e.content.SetActive(false); });
+		TCS_Error error = EffectScene.Woken<TCS_Error>("Error", e => { Fill(e); e.content.SetActive(false); });
 		TCS_Error.Instance.ShowError("Not enough coins", TCS_Error.ErrorType.NotEnoughCoins);
 		Assert.True(error.content.activeSelf);
 		Assert.Equal("Not enough coins", error.infoText.text);

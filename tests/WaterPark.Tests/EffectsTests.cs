@@ -19,7 +19,7 @@ static class EffectScene
 		go.transform.position = at;
 		go.SetActive(false);
 		T c = go.AddComponent<T>();
-		setup(c);
+		setup?.Invoke(c);
 		go.SetActive(true);
 		return c;
 	}
@@ -41,7 +41,6 @@ static class EffectScene
 
 public class EffectsTests : EngineTest
 {
-	static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
 	static void Move(GameObject go, Vector3 to) { go.transform.position = to; EngineLoop.RunFrame(Frame); }
 
 	[Fact]

@@ -26,6 +26,11 @@ public abstract class EngineTest : IDisposable
 			EngineLoop.RunFrame(Frame);
 	}
 
+	protected static void Near(Vector3 expected, Vector3 actual)
+	{
+		Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
+	}
+
 	// The engine logs what a script throws and goes on; a test fails on it.
 	protected static void NoScriptErrors()
 	{

@@ -54,25 +54,25 @@ public class ParkScene
 		Gpc.Loading_Panel.name = "Loading";
 
 		// Elevator station: doors, the lift with its camera point, and the top where it lets out.
-		Station = Box("Station", Vector3.zero, new Vector3(6, 4, 6));
+		Station = RaceScenes.Trigger("Station", Vector3.zero, new Vector3(6, 4, 6));
 		Clips(Station.AddComponent<Animation>(), "Door_Open", "Door_Close");
-		GameObject lift = Box("Elevator_System", new Vector3(0, 0, 2), new Vector3(2, 4, 2), null, Station.transform);
+		GameObject lift = RaceScenes.Trigger("Elevator_System", new Vector3(0, 0, 2), new Vector3(2, 4, 2), null, Station.transform);
 		Clips(lift.AddComponent<ElevatorSystem>().GetComponent<Animation>(), "Move_Up", "Move_Down");
 		Obj("CamTarget", lift.transform);
 		Obj("PlayerPosition", Station.transform).transform.position = new Vector3(0, 20, 2);
 		Obj("PlayerLook", Station.transform).transform.position = new Vector3(0, 20, 5);
-		Box("UpperEnd", new Vector3(0, 20, 2), new Vector3(2, 2, 2), null, Station.transform);
+		RaceScenes.Trigger("UpperEnd", new Vector3(0, 20, 2), new Vector3(2, 2, 2), null, Station.transform);
 
-		Yellow = Box("0", new Vector3(6, 20, 0), Vector3.one, "YellowTube");
-		Red2 = Box("130", new Vector3(9, 20, 0), Vector3.one, "RedTube2");
-		Red = Box("80", new Vector3(12, 20, 0), Vector3.one, "RedTube");
-		Slime = Box("SlimeBoat", new Vector3(15, 20, -3), Vector3.one, "SlimeBoat");
+		Yellow = RaceScenes.Trigger("0", new Vector3(6, 20, 0), Vector3.one, "YellowTube");
+		Red2 = RaceScenes.Trigger("130", new Vector3(9, 20, 0), Vector3.one, "RedTube2");
+		Red = RaceScenes.Trigger("80", new Vector3(12, 20, 0), Vector3.one, "RedTube");
+		Slime = RaceScenes.Trigger("SlimeBoat", new Vector3(15, 20, -3), Vector3.one, "SlimeBoat");
 		Track1 = Slide("Track1", new Vector3(20, 20, 0));
-		Track3 = Box("Track3", new Vector3(20, 20, -4), new Vector3(2, 2, 2), "SlideTrack");
-		Pool = Box("Pool", new Vector3(20, 0, 25), new Vector3(30, 10, 30), "Water");
-		Exit = Box("exit", new Vector3(35, 0, 40), new Vector3(2, 2, 2));
-		TrainA = Box("TrainTrigger", new Vector3(-20, 0, 0), new Vector3(4, 4, 4));
-		TrainB = Box("TrainTrigger", new Vector3(-20, 0, 0), new Vector3(10, 4, 10));
+		Track3 = RaceScenes.Trigger("Track3", new Vector3(20, 20, -4), new Vector3(2, 2, 2), "SlideTrack");
+		Pool = RaceScenes.Trigger("Pool", new Vector3(20, 0, 25), new Vector3(30, 10, 30), "Water");
+		Exit = RaceScenes.Trigger("exit", new Vector3(35, 0, 40), new Vector3(2, 2, 2));
+		TrainA = RaceScenes.Trigger("TrainTrigger", new Vector3(-20, 0, 0), new Vector3(4, 4, 4));
+		TrainB = RaceScenes.Trigger("TrainTrigger", new Vector3(-20, 0, 0), new Vector3(10, 4, 10));
 
 		GameObject player = Obj("Player", null, "Player");
 		player.SetActive(false);
@@ -88,7 +88,7 @@ public class ParkScene
 		Pm = player.AddComponent<PlayerManager>();
 		Set(Pool.AddComponent<WaterHandler>(), "Player", player);
 		// The platform up top points the arrow at the tubes.
-		UnityEvent onPlatform = Box("SlidePlatform", new Vector3(10, 20, 0), new Vector3(30, 4, 10)).AddComponent<TriggerEnterEvent>().OnTriggerEnterEvent = new UnityEvent();
+		UnityEvent onPlatform = RaceScenes.Trigger("SlidePlatform", new Vector3(10, 20, 0), new Vector3(30, 4, 10)).AddComponent<TriggerEnterEvent>().OnTriggerEnterEvent = new UnityEvent();
 		onPlatform.AddListener(Pm.SetArrowSlidePlatform);
 
 		Arrow = Make<Arrow>("Arrow", arrowPos);
@@ -207,16 +207,6 @@ public class ParkScene
 		foreach (string n in names) a.AddClip(new AnimationClip(n, 6f), n);
 	}
 
-	static GameObject Box(string name, Vector3 at, Vector3 size, string tag = null, Transform parent = null)
-	{
-		GameObject go = Obj(name, parent, tag);
-		go.transform.position = at;
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.size = size;
-		box.isTrigger = true;
-		return go;
-	}
-
 	static RideSelection.Ride Ride(RideSelection.RideType type, Vector3 at, bool slide)
 	{
 		Transform spawn = Obj(type + "Spawn").transform;
@@ -228,7 +218,7 @@ public class ParkScene
 	// the first track piece (30 degrees down, 20 m), a sign, the pedestrian rider, the cart's reset point.
 	static GameObject Slide(string name, Vector3 at)
 	{
-		GameObject root = Box(name, at, new Vector3(2, 2, 2), "SlideTrack");
+		GameObject root = RaceScenes.Trigger(name, at, new Vector3(2, 2, 2), "SlideTrack");
 		GameObject cart = Obj("Cart", root.transform, "SwimRing");
 		cart.SetActive(false);
 		cart.AddComponent<TrackCart>();

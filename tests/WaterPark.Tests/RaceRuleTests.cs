@@ -20,8 +20,7 @@ public static class RaceRun
 
 	public static SlideGameplayManager Start(int index)
 	{
-		foreach (StageUI stage in Object.FindObjectsOfType<StageUI>())
-			if (Get<int>(stage, "stageIndex") == index) stage.StageSelected();
+		Program.Pick(index);
 		return ToGo();
 	}
 
@@ -82,8 +81,8 @@ public class RaceRuleTests : EngineTest
 	{
 		PlayerPrefs.SetInt("StarStage0", 3);
 		RaceRun.Install();
-		RaceRun.Finish(RaceRun.Start(0));
-		SlideGameplayManager race = Object.FindObjectOfType<SlideGameplayManager>();
+		SlideGameplayManager race = RaceRun.Start(0);
+		RaceRun.Finish(race);
 
 		Assert.True(race.WinPanel.activeSelf);
 		Assert.True(Get<GameObject>(race, "Star2").activeSelf);
