@@ -10,13 +10,13 @@ namespace FluffyUnderware.Curvy {
 		public Vector3 Interpolate(float tf) {
 			var pts = Sample();
 			if (pts.Count == 0) return transform.position;
+			var seg = new float[pts.Count];
 			float total = 0;
-			for (int i = 1; i < pts.Count; i++) total += Vector3.Distance(pts[i - 1], pts[i]);
+			for (int i = 1; i < pts.Count; i++) total += seg[i] = Vector3.Distance(pts[i - 1], pts[i]);
 			float left = Mathf.Clamp01(tf) * total;
 			for (int i = 1; i < pts.Count; i++) {
-				float d = Vector3.Distance(pts[i - 1], pts[i]);
-				if (left <= d && d > 0) return Vector3.Lerp(pts[i - 1], pts[i], left / d);
-				left -= d;
+				if (left <= seg[i] && seg[i] > 0) return Vector3.Lerp(pts[i - 1], pts[i], left / seg[i]);
+				left -= seg[i];
 			}
 			return pts[pts.Count - 1];
 		}
