@@ -23,6 +23,7 @@ public class MenuHandler : MonoBehaviour
 		if (SlideGameplayManager.OpenSlideSelectionMenu)
 			StageSelectionPanel.SetActive(true);
 		SlideGameplayManager.OpenSlideSelectionMenu = false;
+		LoadingScreen.Instance.HideLoadingScreen();
 	}
 
 	public void Set_Player_Cash(bool coinSound)

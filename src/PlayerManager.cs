@@ -1097,7 +1097,7 @@ public class PlayerManager : MonoBehaviour
 	{
 		Debug.Log("The ad was successfully shown.");
 
-		int cashAmmount = PlayerPrefs.GetInt("Cash");
+		int cashAmmount = PlayerPrefs.GetInt("Cash", 40);
 		cashAmmount = cashAmmount + 20;
 		PlayerPrefs.SetInt("Cash", cashAmmount);
 
@@ -1128,7 +1128,7 @@ public class PlayerManager : MonoBehaviour
 	{
 		Debug.Log("On IAP Purchase, adding " + cashAmmount + " cash.");
 
-		int oldAmmount = PlayerPrefs.GetInt("Cash");
+		int oldAmmount = PlayerPrefs.GetInt("Cash", 40);
 
 		oldAmmount += cashAmmount;
 		PlayerPrefs.SetInt("Cash", oldAmmount);

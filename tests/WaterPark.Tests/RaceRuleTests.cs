@@ -170,12 +170,16 @@ public class RaceRuleTests : EngineTest
 		Assert.True(Get<GameObject>(LoadingScreen.Instance, "Loading").activeSelf);
 		Run(0.5f);
 		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+		Assert.False(Get<GameObject>(LoadingScreen.Instance, "Loading").activeSelf);
 		foreach (StageUI stage in Object.FindObjectsOfType<StageUI>())
 		{
 			int index = Get<int>(stage, "stageIndex");
 			Assert.Equal(index > 1, Get<GameObject>(stage, "stageLockedUI").activeSelf);
 			Assert.Equal(index == 0, Get<UnityEngine.UI.Image>(stage, "Star3").enabled);
 		}
+		RaceRun.Loaded.Clear();
+		Assert.NotNull(RaceRun.Start(1));
+		Assert.Equal(new[] { "Environment", "Slide02", "Essentials" }, RaceRun.Loaded);
 		NoScriptErrors();
 	}
 }

@@ -180,6 +180,13 @@ public class ServiceTests : EngineTest
 		Run(0.1f);
 		Assert.Equal(1, PlayerPrefs.GetInt("isAdsoff"));
 		Assert.Equal(40, PlayerManager.Player_Cash);
+
+		// A first start: no cash saved yet, so the grant adds to the starting 40.
+		PlayerPrefs.DeleteKey("Cash");
+		StandardPurchasingModule.ApproveNextPurchaseForTest();
+		shop.BuySpecialOffer1();
+		Run(0.1f);
+		Assert.Equal(240, PlayerManager.Player_Cash);
 		NoScriptErrors();
 	}
 

@@ -14,8 +14,8 @@ namespace UnityEngine
 		// Android unless the host says otherwise.
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		// No browser here.
-		public static void OpenURL(string url) { }
+		// No browser here: the address is written to the console.
+		public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
 		public static string loadedLevelName => SceneManager.GetActiveScene().name;
 
 		internal static void Reset()
