@@ -167,10 +167,10 @@ public class RaceRuleTests : EngineTest
 		race.OnPauseButton();
 		race.BackToMenu();
 		Assert.Equal(1f, Time.timeScale);
-		Assert.True(Get<GameObject>(LoadingScreen.Instance, "Loading").activeSelf);
+		Assert.True(ServiceScenes.Overlay().activeSelf);
 		Run(0.5f);
 		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
-		Assert.False(Get<GameObject>(LoadingScreen.Instance, "Loading").activeSelf);
+		Assert.False(ServiceScenes.Overlay().activeSelf);
 		foreach (StageUI stage in Object.FindObjectsOfType<StageUI>())
 		{
 			int index = Get<int>(stage, "stageIndex");
