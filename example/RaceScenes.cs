@@ -138,9 +138,7 @@ public static class RaceScenes
 		Obj("Right", spline.transform).transform.localPosition = new Vector3(4f, 0.5f, 0f);
 		SplineController rider = Make<SplineController>("Rider", cart.transform);
 		rider.Spline = spline;
-		// Only the player's rider touches coins and obstacles.
-		if (!ai)
-			rider.gameObject.AddComponent<BoxCollider>();
+		rider.gameObject.AddComponent<BoxCollider>();
 		SetBoat boat = rider.gameObject.AddComponent<SetBoat>();
 		boat.IsAI = ai;
 		Fill(boat);

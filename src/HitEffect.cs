@@ -20,8 +20,7 @@ public class HitEffect : MonoBehaviour
         {
             AS.PlayOneShot(hitsound);
             particle.Play();
-            // This hides that cached object, which may not be the collider that entered.
-            hitobject.SetActive(false);
+            other.gameObject.SetActive(false);
         }
     }
 }

@@ -36,6 +36,8 @@ public class PumpkinGame : MonoBehaviour
 
     public void OnTriggerEnter(Collider other)
     {
+        // Only the player finds a pumpkin, once: trigger events still reach a disabled component.
+        if (!enabled || other.tag != "Player") return;
 
         string name = this.gameObject.name;
         var numbers = name.ToArray().Reverse().TakeWhile(char.IsNumber).Reverse();

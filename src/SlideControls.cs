@@ -46,6 +46,11 @@ public class SlideControls : MonoBehaviour
     private bool leftInput;
     private bool rightInput;
 
+    protected virtual bool IsPlayer
+    {
+        get { return true; }
+    }
+
     #region Unity events
 
 
@@ -71,7 +76,8 @@ public class SlideControls : MonoBehaviour
         EventManager.OnLeftUp += EventManager_OnLeftUp;
         EventManager.OnRightUp += EventManager_OnRightUp;
         EventManager.OnTrackEnd += EventManager_OnTrackEnd;
-        FollowPlayer.SetPlayer(transform);
+        if (IsPlayer)
+            FollowPlayer.SetPlayer(transform);
     }
 
     private void OnDisable()
@@ -123,6 +129,17 @@ public class SlideControls : MonoBehaviour
     {
 
         Debug.Log(other.gameObject.name);
+
+        // The opponent's coins and obstacles change only its own speed; the counters, sounds,
+        // events and the track end are the player's.
+        if (!IsPlayer)
+        {
+            if (other.CompareTag("Coin"))
+                trackCart.OnCoinCollect();
+            else if (other.CompareTag("Obstacle"))
+                trackCart.OnObstacleCollision();
+            return;
+        }
 
         if (other.CompareTag("Coin"))
         {

@@ -10,6 +10,11 @@ public class SlideControlsAI : SlideControls
     float updateRateMin = 1f;
     float updateRateMax = 5f;
 
+    protected override bool IsPlayer
+    {
+        get { return false; }
+    }
+
     #region Unity Events
     protected override void Awake()
     {

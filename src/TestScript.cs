@@ -16,17 +16,16 @@ public class TestScript : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Brightens b1 by 10 every 0.1 s of scaled time. Color components are normally 0 to 1, and the
-	/// loop ends only when alpha equals exactly 255.
+	/// Brightens b1 from 0 by 0.1 every 0.1 s of scaled time, until it is opaque white.
 	/// </summary>
 	IEnumerator Appear () {
 
         float temp = 0;
 
-        while(b1.GetComponent<Image>().color.a != 255)
+        while(temp < 1)
         {
             yield return new WaitForSeconds(0.1f);
-            temp += 10;
+            temp += 0.1f;
             b1.GetComponent<Image>().color = new Color(temp, temp, temp, temp);
         }
 

@@ -108,6 +108,21 @@ public class EffectsTests : EngineTest
 	}
 
 	[Fact]
+	public void TestScriptFadesItsFirstButtonInAndStops()
+	{
+		Image b1 = Make<Image>("B1");
+		EffectScene.Woken<TestScript>("Test", t => t.b1 = b1.gameObject);
+		Run(0.55f);
+		Assert.Equal(0.5f, b1.color.a, 3);
+		Run(1f);
+		Assert.Equal(1f, b1.color.a, 3);
+		Assert.Equal(1f, b1.color.r, 3);
+		Run(0.5f);
+		Assert.Equal(1f, b1.color.a, 3);
+		NoScriptErrors();
+	}
+
+	[Fact]
 	public void SoundManagerLoopsSwimAndTrainButNotSlide()
 	{
 		SoundManager sm = EffectScene.Woken<SoundManager>("Sound", s =>
@@ -165,6 +180,9 @@ public class EffectsTests : EngineTest
 		Assert.True(hit.particle.isPlaying);
 		Assert.Same(hit.hitsound, hit.GetComponent<AudioSource>().lastOneShot);
 		Assert.False(target.activeSelf);
+		GameObject second = EffectScene.Body("Second", new Vector3(30, 0, 0), true, "HitObject");
+		Move(second, Vector3.zero);
+		Assert.False(second.activeSelf);
 
 		GameObject player = EffectScene.Body("Player", new Vector3(0, 50, 0), false, "Player");
 		Animator animator = player.AddComponent<Animator>();

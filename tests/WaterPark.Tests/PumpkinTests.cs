@@ -69,6 +69,11 @@ public class PumpkinTests : EngineTest
 	{
 		PlayerManager player = PumpkinScene.Park();
 		HelloweenCollector collector = Collector;
+		// A cart finds nothing, and the player's second collider does not count the pumpkin twice.
+		EffectScene.Body("Cart", new Vector3(10, 0, 0), false);
+		player.gameObject.AddComponent<BoxCollider>();
+		Run(0.1f);
+		Assert.Equal(0, collector.count);
 		PumpkinScene.WalkTo(player, 1);
 		Assert.Equal(1, PlayerPrefs.GetInt("Pumpkin1"));
 		Assert.True(collector.PumkinCanvas.activeSelf);
@@ -110,6 +115,7 @@ public class PumpkinTests : EngineTest
 		Assert.Equal("FOUND 5/5 PUMPKINS", Shown);
 		EngineLoop.RunFrame(Frame);
 		Assert.Null(Collector);
+		Assert.Equal(90, PlayerPrefs.GetInt("Cash"));
 		Assert.Null(GameObject.Find("Pumpkin1"));
 		NoScriptErrors();
 	}

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 using ZenFulcrum.Track;
 using static SceneBuilder;
@@ -60,6 +61,15 @@ public class RaceRuleTests : EngineTest
 		RaceRun.Install();
 		SlideGameplayManager race = RaceRun.Start(5);
 		Object.FindObjectOfType<UIInputEvents>().OnLeftDown();
+		// The camera follows the player, and the opponent's finish ends nothing of the player's.
+		FollowPlayer follow = Make<FollowPlayer>("Follow Camera");
+		Transform ai = Object.FindObjectOfType<SlideControlsAI>().transform, end = GameObject.Find("CompleteTrack").transform;
+		Assert.True(EndlessScene.Until(() => ai.position.z > end.position.z + 5f, 60f));
+		Assert.InRange(follow.transform.position.z - RaceRun.PlayerZ(), -10f, 0f);
+		Text clock = Object.FindObjectOfType<Timer>().timerLabel;
+		string time = clock.text;
+		Run(0.5f);
+		Assert.NotEqual(time, clock.text);
 		RaceRun.Finish(race);
 
 		Assert.True(race.LosePanel.activeSelf);
