@@ -102,18 +102,22 @@ public class AdmobVGScript : MonoBehaviour
 
         Debug.Log(GetType().ToString() + "- OnCloseAd() was fired ");
       
-        // Hides the loading overlay once the ad is dismissed.
-        GameObject.Find("Loading").SetActive(false);
+        // Hides the loading overlay once the ad is dismissed; Find misses it when already hidden.
+        GameObject loading = GameObject.Find("Loading");
+        if (loading)
+            loading.SetActive(false);
     }
 
     /// <summary>
-    /// Clears the ready flag and hides the loading overlay when loading fails.
+    /// Clears the ready flag and hides the loading overlay, if shown, when loading fails.
     /// </summary>
     void _interstitial_OnAdFailedToLoad(object sender, AdFailedToLoadEventArgs e)
     {
         Debug.Log(GetType().ToString() + "- OnAdFailedToLoad() was fired ");
        
         AdsHandler.Instance.admobadspreloaded = false;
-        GameObject.Find("Loading").SetActive(false);
+        GameObject loading = GameObject.Find("Loading");
+        if (loading)
+            loading.SetActive(false);
     }
 }

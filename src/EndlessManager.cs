@@ -160,8 +160,8 @@ public class EndlessManager : MonoBehaviour
         {
             segment.TrackItemsGroups[i].GameObject.SetActive(false);
         }
-        EndlessSegment.TrackItemDifficulty spawnDifficulty = (EndlessSegment.TrackItemDifficulty)UnityEngine.Random.Range(0, (int)currentDifficulty);
-        SpawnTrackItems(segment, currentDifficulty);
+        EndlessSegment.TrackItemDifficulty spawnDifficulty = (EndlessSegment.TrackItemDifficulty)UnityEngine.Random.Range(0, (int)currentDifficulty + 1);
+        SpawnTrackItems(segment, spawnDifficulty);
     }
 
     /// <summary>

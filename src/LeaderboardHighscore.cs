@@ -182,6 +182,9 @@ public class LeaderboardHighscore : MonoBehaviour {
             LeaderboardTimeSpan.AllTime,
             (data) =>
             {
+                // A failed load carries no player score, so there is nothing to compare or post.
+                if (!data.Valid)
+                    return;
                 // A rank of 0 means the player has no rank on this board, shown as a dash.
                 WorldRank.text = data.PlayerScore.rank == 0 ? "-" : data.PlayerScore.rank.ToString();
                 Debug.Log("Load global rank success");
@@ -196,9 +199,9 @@ public class LeaderboardHighscore : MonoBehaviour {
                     case PublishType.LevelTime:
                         newScore = EventManager.RequestFinalTime() * 1000f;
                         storedScore = PlayerPrefs.GetFloat("LevelTime" + StageSelection.currentLevel, float.MaxValue);
-                        postsStoredScore = storedScore < data.PlayerScore.value;
+                        postsStoredScore = storedScore < float.MaxValue && (data.PlayerScore.value <= 0 || storedScore < data.PlayerScore.value);
                         // A server value of 0 or below is taken to mean no time posted yet, so any
-                        // new time goes up.
+                        // stored or new time goes up.
                         postNewScore = data.PlayerScore.value <= 0 || newScore < data.PlayerScore.value;
                         break;
                     default:
@@ -229,6 +232,8 @@ public class LeaderboardHighscore : MonoBehaviour {
             LeaderboardTimeSpan.AllTime,
             (data) =>
             {
+                if (!data.Valid)
+                    return;
                 SocialRank.text = data.PlayerScore.rank == 0 ? "-" : data.PlayerScore.rank.ToString();
                 Debug.Log("Load social rank success");
             }

@@ -294,6 +294,7 @@ public class SlideGameplayManager : MonoBehaviour
             StartCoroutine(LoadingScreen.Instance.ShowAdWithLoadingComplete(1f));
             EndlessTimeUpUI.SetActive(false);
             PauseMenuUI.SetActive(false);
+            gamePaused = false;
         }
         else
         {

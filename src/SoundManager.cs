@@ -64,19 +64,21 @@ public class SoundManager : MonoBehaviour {
 
 	/// <summary>
 	/// Does nothing when no coin clip is assigned. The pitch change stays on the source, so later
-	/// Play calls keep the random pitch of 0.9 to 1.1.
+	/// Play calls keep the random pitch of 0.9 to 1.1. A looping swim or train sound goes on.
 	/// </summary>
 	public void PlayCoinSound() {
 		if (CoinSound == null) {
 			return;
 		}
-		audio.Stop();
+		if (!audio.loop)
+			audio.Stop();
 		audio.pitch = Random.Range(0.9f, 1.1f);
 		audio.PlayOneShot(CoinSound, 0.85f);
 	}
 		
 	public void PlayObstacleSound() {
-		audio.Stop();
+		if (!audio.loop)
+			audio.Stop();
 		audio.pitch = Random.Range(0.9f, 1.1f);
 		audio.PlayOneShot(ObstacleSound);
 	}

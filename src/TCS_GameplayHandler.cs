@@ -149,7 +149,7 @@ public class TCS_GameplayHandler : MonoBehaviour
 
                 // Starts the car already moving so highway traffic and road pooling begin with the
                 // player at speed.
-                vehicle.GetComponent<Rigidbody>().AddRelativeForce(vehicle.transform.forward * 100f, ForceMode.VelocityChange);
+                vehicle.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * 100f, ForceMode.VelocityChange);
                 vehicle.GetComponent<RCC_CarControllerV3>().highspeedsteerAngle = 15f;
 
                 vehicleCamera.SetPlayerCar(vehicle.gameObject);

@@ -191,8 +191,12 @@ public class WeaponsAndPowerUps : MonoBehaviour {
             {
                 LaserTimer = 0;
                 LaserActive = false;
-                LaserRenderer.enabled = false;
-                LaserRenderer.GetComponent<AudioSource>().Stop();
+                // Looked up only once the beam first hit something.
+                if (LaserRenderer != null)
+                {
+                    LaserRenderer.enabled = false;
+                    LaserRenderer.GetComponent<AudioSource>().Stop();
+                }
             }
         }
     }

@@ -33,13 +33,13 @@ namespace GooglePlayGames
 		}
 
 		// The local store keeps all-time bests only, so every time span reads them. A player with no
-		// score gets rank 0 and value 0; signed out, the page is not valid.
+		// score gets rank 0 and value 0; signed out or offline, the page is not valid and has no player score.
 		public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
 			LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
 		{
 			ServiceRunner.Later(() =>
 			{
-				bool valid = Social.localUser.authenticated;
+				bool valid = Social.localUser.authenticated && !LocalScoreStore.Offline;
 				var ranked = valid ? LocalScoreStore.Ranked(leaderboardId, collection == LeaderboardCollection.Social) : new List<IScore>();
 				int at = ranked.FindIndex(s => s.userID == LocalScoreStore.LocalUserId);
 				int first = start == LeaderboardStart.PlayerCentered && at >= 0 ? Math.Max(0, at - rowCount / 2) : 0;
@@ -47,7 +47,7 @@ namespace GooglePlayGames
 				{
 					Id = leaderboardId,
 					Valid = valid,
-					PlayerScore = at >= 0 ? ranked[at] : new StoredScore { leaderboardID = leaderboardId, userID = LocalScoreStore.LocalUserId },
+					PlayerScore = !valid ? null : at >= 0 ? ranked[at] : new StoredScore { leaderboardID = leaderboardId, userID = LocalScoreStore.LocalUserId },
 					Scores = ranked.GetRange(first, Math.Min(rowCount, ranked.Count - first)).ToArray()
 				});
 			});

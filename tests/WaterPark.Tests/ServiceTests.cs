@@ -96,6 +96,12 @@ public class ServiceTests : EngineTest
 		Assert.Equal("1", board.SocialRank.text);
 		board.ShowLeaderboard();
 		Assert.Equal(1, LocalScoreStore.LeaderboardUIShown);
+
+		// Offline the loads fail and carry no player score: the ranks stay dashes.
+		LocalScoreStore.Offline = true;
+		ServiceScenes.Reopen(board);
+		Assert.Equal("-", board.WorldRank.text);
+		Assert.Equal("-", board.SocialRank.text);
 		NoScriptErrors();
 	}
 
@@ -124,9 +130,7 @@ public class ServiceTests : EngineTest
 			board.LogIn();
 			Run(0.2f);
 			Assert.Equal("-", board.WorldRank.text);
-			// With no time on the board the run's 35 s goes up first; the next opening posts the stored 30 s.
-			ServiceScenes.Reopen(board);
-			Assert.Equal("2", board.WorldRank.text);
+			// With no time on the board the stored 30 s goes up with the run's 35 s, and ranks ahead of the rival.
 			ServiceScenes.Reopen(board);
 			Assert.Equal("1", board.WorldRank.text);
 		}
@@ -254,6 +258,11 @@ public class ServiceTests : EngineTest
 		Assert.False(ServiceScenes.Overlay().activeSelf);
 		Run(0.1f);
 		Assert.Equal(1, shown);
+
+		// A load that fails with the overlay hidden leaves it hidden.
+		AdmobVGScript.Instance.InitIntersetialAd();
+		Run(0.1f);
+		Assert.False(ServiceScenes.Overlay().activeSelf);
 
 		HeyzapAds.AdsOff = true;
 		bool done = false, failed = false;

@@ -51,6 +51,8 @@ namespace UnityEngine.SocialPlatforms
 		public const string LocalUserId = "local";
 		// Switch a test may set: signing in fails.
 		public static bool SignInFails;
+		// Switch a test may set: the service can't be reached, so leaderboard loads fail.
+		public static bool Offline;
 		// How often the leaderboard UI was shown.
 		public static int LeaderboardUIShown;
 		// Boards where the lower value is the better one (times); on the others the higher wins.
@@ -66,6 +68,7 @@ namespace UnityEngine.SocialPlatforms
 			EngineLoop.Resetting += () =>
 			{
 				SignInFails = false;
+				Offline = false;
 				LeaderboardUIShown = 0;
 				LowerIsBetter.Clear();
 				Friends.Clear();
