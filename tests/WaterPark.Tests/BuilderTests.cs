@@ -164,6 +164,11 @@ public class BuilderTests : EngineTest
 		b.tieInterval = 0.001f;
 		gen.GenerateMesh(mesh, b);
 		Assert.Equal(80 + 6 + 800 * 3, mesh.vertices.Length);
+
+		// With the rail mesh taken away, no rail or cap of the old one is built.
+		gen.SetMeshes(null, null);
+		gen.GenerateMesh(mesh, b);
+		Assert.Empty(mesh.vertices);
 		NoScriptErrors();
 	}
 }

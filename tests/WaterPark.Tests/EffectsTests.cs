@@ -78,16 +78,20 @@ public class EffectsTests : EngineTest
 			f.Graphics = new Graphic[] { image };
 			f.StartColor = Color.red;
 			f.EndColor = Color.clear;
+			f.StartFadeDelay = 1;
 		});
+		// In after its 1 s delay, out after the default 5 s one.
 		Run(1.05f);
+		Assert.NotEqual(Color.red, image.color);
+		Run(1f);
 		Assert.Equal(Color.red, image.color);
-		Run(1.5f);
+		Run(5.5f);
 		Assert.True(fade.gameObject.activeSelf);
 		Run(0.6f);
 		Assert.Equal(Color.clear, image.color);
 		Assert.False(fade.gameObject.activeSelf);
 		fade.gameObject.SetActive(true);
-		Run(1.05f);
+		Run(2.05f);
 		Assert.Equal(Color.red, image.color);
 
 		// Scaling runs on unscaled time, so it plays in a paused game.
@@ -97,11 +101,14 @@ public class EffectsTests : EngineTest
 			p.Object = Obj("Badge", p.transform).transform;
 			p.EndScale = 0;
 			p.EndScaleDelay = 1;
+			p.EndDuration = 2;
 		});
 		Assert.Equal(Vector3.zero, pop.Object.localScale);
 		Run(1.05f);
 		Near(Vector3.one, pop.Object.localScale);
 		Run(2f);
+		Assert.True(pop.gameObject.activeSelf);
+		Run(1f);
 		Near(Vector3.zero, pop.Object.localScale);
 		Assert.False(pop.gameObject.activeSelf);
 		NoScriptErrors();

@@ -210,6 +210,8 @@ public class ServiceTests : EngineTest
 		Assert.False(failed);
 		Assert.Equal(1f, AudioListener.volume);
 		Assert.True(VideoAdHandler.VideoAdavailable());
+		// Its listeners are gone, the failure one too.
+		Assert.Null(HeyzapHandler.Instance.OnRewardedVideoAdShowFailed);
 		NoScriptErrors();
 	}
 
@@ -270,6 +272,7 @@ public class ServiceTests : EngineTest
 		Run(0.1f);
 		Assert.True(failed);
 		Assert.False(done);
+		Assert.Null(HeyzapHandler.Instance.OnRewardedVideoAdResultComplete);
 		NoScriptErrors();
 	}
 }

@@ -65,6 +65,31 @@ public class SpinWheelTests : EngineTest
 		Assert.True(spin.Button.interactable);
 		Run(2.2f);
 		Assert.Equal(45f, spin.Wheel.transform.eulerAngles.z, 1);
+
+		// A store-currency prize pays in as well; a free-spin prize shows the spins it gave.
+		IAPCurrencyWheelItem store = Obj("Store Prize", spin.Wheel.transform).AddComponent<IAPCurrencyWheelItem>();
+		FreeSpinWheelItem free = Obj("Spin Prize", spin.Wheel.transform).AddComponent<FreeSpinWheelItem>();
+		free.SpinTheWheelObject = spin;
+		spin.WheelItems = new WheelItemBase[] { store, free };
+		spin.DebugWheel = true;
+		spin.CurrentItem = 0;
+		int updates = 0;
+		EventManager.Event updated = () => updates++;
+		EventManager.OnCashUpdated += updated;
+		try
+		{
+			spin.Button.onClick.Invoke();
+			Run(0.3f);
+			Assert.Equal(40 + 50 + 50, PlayerManager.Player_Cash);
+			Assert.Equal(1, updates);
+		}
+		finally { EventManager.OnCashUpdated -= updated; }
+		spin.SpinCount = 1;
+		spin.CurrentItem = 1;
+		spin.Button.onClick.Invoke();
+		Run(0.3f);
+		int given = spin.SpinCount;
+		Assert.Equal(given > 1 ? given + " Free Spin Reward" : given + " Free spins", Popup(spin));
 		NoScriptErrors();
 	}
 

@@ -28,7 +28,7 @@ public class TimeTests : EngineTest
 		try
 		{
 			PlayerPrefs.SetString(TimeServerClient.AddressKey, server.Address);
-			Obj("Time").AddComponent<TimeKeeper>();
+			TimeKeeper keeper = Obj("Time").AddComponent<TimeKeeper>();
 			Assert.True(From(DateTime.UtcNow.AddMinutes(30)) < 5);
 			Assert.True(Assert.Single(checks).Success);
 			DateTime start = TimeEvents.CurrentUTCTime;
@@ -48,6 +48,12 @@ public class TimeTests : EngineTest
 
 			TimeEvents.ForceTimeCheck();
 			Assert.True(From(DateTime.UtcNow.AddHours(2)) < 5);
+
+			// A day and 20 minutes after the last check, the server is asked again.
+			server.Offset = TimeSpan.FromHours(3);
+			Set(Get<ServerTimeUtility>(keeper, "_serverTimeUtility"), "_lastTimeChecked", DateTime.UtcNow.AddHours(-24).AddMinutes(-20));
+			keeper.CheckTime();
+			Assert.True(From(DateTime.UtcNow.AddHours(3)) < 5);
 		}
 		finally
 		{

@@ -70,6 +70,7 @@ namespace WelbeVel.Ads
             failedCallback = null;
             startCallback = null;
             HeyzapHandler.Instance.OnRewardedVideoAdResultComplete -= OnVideoCompleted;
+            HeyzapHandler.Instance.OnRewardedVideoAdShowFailed -= OnVideoFailed;
             HeyzapHandler.Instance.OnRewardedVideoAdShow -= OnStartCallback;
             HeyzapHandler.Instance.PreloadRewardedVideoAd();
             AudioListener.volume = 1;
@@ -90,6 +91,7 @@ namespace WelbeVel.Ads
             startCallback = null;
 
             HeyzapHandler.Instance.OnRewardedVideoAdShowFailed -= OnVideoFailed;
+            HeyzapHandler.Instance.OnRewardedVideoAdResultComplete -= OnVideoCompleted;
             HeyzapHandler.Instance.OnRewardedVideoAdShow -= OnStartCallback;
             HeyzapHandler.Instance.PreloadRewardedVideoAd();
             AudioListener.volume = 1;

@@ -32,7 +32,7 @@ namespace WelbeVel.Effects
             {
                 Tween tweenStart = Graphics[index].DOColor(StartColor, StartFadeDuration);
                 tweenStart.SetEase(StartEase);
-                tweenStart.SetDelay(StartFade);
+                tweenStart.SetDelay(StartFadeDelay);
                 tweenStart.OnComplete(OnStartFadeComplete);
                 tweens.Add(tweenStart);
             }
@@ -44,7 +44,7 @@ namespace WelbeVel.Effects
             {
                 Tween tween = Graphics[index].DOColor(EndColor, EndFadeDuration);
                 tween.SetEase(EndEase);
-                tween.SetDelay(EndFade);
+                tween.SetDelay(EndFadeDelay);
                 tween.OnComplete(()=>
                 {
                     // Deactivating runs OnDisable, which kills every recorded tween.

@@ -37,7 +37,7 @@ namespace WelbeVel.Effects
 
         protected virtual void OnStartScaleComplete()
         {
-            Tween tween = Object.DOScale(EndScale, StartScaleDuration);
+            Tween tween = Object.DOScale(EndScale, EndDuration);
             tween.SetEase(EndEase);
             tween.SetUpdate(true);
             tween.SetDelay(EndScaleDelay);

@@ -53,8 +53,9 @@ namespace WelbeVel.SpinTheWheel
 		public float ItemAngle { get { return 360f / WheelItems.Length; } }
 
 		private int spinCounter;
+		private bool spinning;
 		/// <summary>
-		/// Slot 0 holds the current rotation tween so Reset can kill it.
+		/// Slot 0 holds the current rotation tween so ResetWheel can kill it.
 		/// </summary>
 		protected Tween[] wheeltween = new Tween[5];
 
@@ -93,8 +94,9 @@ namespace WelbeVel.SpinTheWheel
 				SpinCounterText.text = SpinCount.ToString();
 			}
 			
+			// A spin added while the wheel turns waits for the end of that spin.
 			if (Button != null)
-				Button.interactable = SpinCount > 0;
+				Button.interactable = SpinCount > 0 && !spinning;
 		}
 
 		protected virtual void OnEnable()
@@ -108,7 +110,7 @@ namespace WelbeVel.SpinTheWheel
 		{
 			// Stops sound, effects and tweens, then still raises completion so listeners are not
 			// left waiting on an interrupted spin.
-			Reset();
+			ResetWheel();
 			if (this.SpinWheelComplete != null) this.SpinWheelComplete.Invoke();
 		}
 
@@ -123,6 +125,7 @@ namespace WelbeVel.SpinTheWheel
 
 			if (this.Button != null)
 				this.Button.interactable = false;
+			spinning = true;
 
 			
 			// In debug mode the CurrentItem value set in the Inspector picks the result.
@@ -177,7 +180,11 @@ namespace WelbeVel.SpinTheWheel
 
 		protected virtual void OnSpinWheelComplete()
 		{
+			spinning = false;
 			audioSource.PlayOneShot(CompleteWheelSound, 1f);
+			// The reward is granted before the popup, which shows what it gave, and before
+			// ItemClaimed, so a free-spin prize adds to the count before one spin is taken off.
+			WheelItems[this.CurrentItem].GetReward();
 			if (this.TextShakeEffect != null)
 			{
 				this.TextShakeEffect.gameObject.SetActive(true);
@@ -185,9 +192,6 @@ namespace WelbeVel.SpinTheWheel
 			}
 			
 			WheelItems[this.CurrentItem].PlayWinningEffect();
-			// The reward is granted before ItemClaimed, so a free-spin prize adds to the count
-			// before one spin is taken off.
-			WheelItems[this.CurrentItem].GetReward();
 			
 			TweenWheelToMidPoint();
 			ItemClaimed(this.CurrentItem);
@@ -208,12 +212,13 @@ namespace WelbeVel.SpinTheWheel
 			}
 		}
 
-		protected void Reset()
+		protected void ResetWheel()
 		{
+			spinning = false;
 			if(this.TextShakeEffect != null) this.TextShakeEffect.gameObject.SetActive(false);
 			if(this.audioSource != null) this.audioSource.Stop();
 			ResetAllItemEffects();
-			// Reset requires Wheel and WheelImage to be assigned.
+			// ResetWheel requires Wheel and WheelImage to be assigned.
 			Wheel.transform.localScale = Vector3.one * this.StartScale;
 			this.WheelImage.color = Color.white;
 			if (this.Button != null) this.Button.interactable = SpinCount > 0;

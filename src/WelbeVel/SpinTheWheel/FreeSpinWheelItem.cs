@@ -27,8 +27,8 @@ namespace WelbeVel.SpinTheWheel
                 // randomItem holds the amount from the last GetReward call; the wording depends on
                 // it.
                 if(randomItem > 1)
-                    return Amount + " Free Spin Reward";
-                return Amount + " Free spins";
+                    return randomItem + " Free Spin Reward";
+                return randomItem + " Free spins";
             }
         }
 

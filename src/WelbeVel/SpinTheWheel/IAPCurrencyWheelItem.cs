@@ -4,7 +4,7 @@ using Doozy.Engine.UI;
 namespace WelbeVel.SpinTheWheel
 {
     /// <summary>
-    /// Prize that changes the player's cash by Amount when claimed.
+    /// Prize that pays Amount into the player's cash when claimed.
     /// </summary>
     public class IAPCurrencyWheelItem : WheelItemBase
     {
@@ -26,7 +26,8 @@ namespace WelbeVel.SpinTheWheel
 
         public override void GetReward()
         {
-            PlayerManager.Player_Cash -= Amount;
+            PlayerManager.Player_Cash += Amount;
+            EventManager.CashUpdated();
         }
 
     }

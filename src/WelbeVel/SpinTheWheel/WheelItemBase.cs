@@ -79,7 +79,7 @@ namespace WelbeVel.SpinTheWheel
                     .SetUpdate(true);
             }
 
-            if (tweeners[1] != null && WinningItem != null)
+            if (WinningItem != null)
             {
                 tweeners[1] = WinningItem.transform.DOScale(EndScale, ScaleDuration)
                     .SetEase(scaleEase)

@@ -104,7 +104,7 @@ namespace WelbeVel.TimeTools
         private int GetHours(DateTime first, DateTime second)
         {
             var difference = this.GetDifference(first, second);
-            return difference.Hours;
+            return (int)difference.TotalHours;
         }
 
         private bool IsAllowedToCheck()
@@ -112,8 +112,7 @@ namespace WelbeVel.TimeTools
             if (this._lastTimeChecked == default(DateTime))
                 return true;
 
-            // Hours is the 0 to 23 hour part, not total hours: a 1h10m gap gives 1, a 24h20m gap
-            // gives 0.
+            // Whole hours of the gap: a 1h10m gap gives 1, a 24h20m gap gives 24.
             var hours = this.GetHours(this._lastTimeChecked, DateTime.UtcNow);
             return Math.Abs(hours) > this._hourLimit;
         }

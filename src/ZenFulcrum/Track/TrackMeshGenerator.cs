@@ -59,6 +59,7 @@ namespace ZenFulcrum.Track {
 			this.sourceRailMesh = sourceRailMesh;
 
 			if (!sourceRailMesh) {
+				railMesh = capMesh = null;
 				return;
 			}
 
@@ -200,7 +201,7 @@ namespace ZenFulcrum.Track {
 					var cUvs = new List<Vector2>();
 					var cTris = new List<int>();
 
-					SimpleTransform prevPoint = new SimpleTransform(default(Vector3), default(Quaternion));
+					SimpleTransform prevPoint = track.Curve.GetPointAt(0);
 					SimpleTransform point = track.Curve.GetPointAt(1);
 
 					int unitsNeeded = (track.PrevTrack ? 0 : 1) + (track.NextTrack ? 0 : 1);
