@@ -246,7 +246,7 @@ public class ParkScene
 
 public class ParkTests : EngineTest
 {
-	// Job 1: a tube named "130" sells for 130 cash and is kept.
+	// A tube named "130" sells for 130 cash and is kept.
 	[Fact]
 	public void TubeShopSellsATubeForThePriceInItsName()
 	{
@@ -318,7 +318,7 @@ public class ParkTests : EngineTest
 		NoScriptErrors();
 	}
 
-	// Job 2: up the elevator, pick the yellow tube, slide down into the pool, get 20 for the tube.
+	// Up the elevator, pick the yellow tube, slide down into the pool, get 20 for the tube.
 	[Fact]
 	public void ElevatorUpThenASlideIntoThePoolPays20()
 	{
@@ -438,7 +438,7 @@ public class ParkTests : EngineTest
 		NoScriptErrors();
 	}
 
-	// Job 3: the train for 25 cash, its speed and camera sliders, then off again.
+	// The train for 25 cash, its speed and camera sliders, then off again.
 	[Fact]
 	public void TrainRideFor25ThenExit()
 	{
