@@ -20,9 +20,9 @@ public class Arrow : MonoBehaviour {
     [SerializeField]
     private GameObject tube3;
 
-    private float a1 = 0.0f;
-    private float a2 = 0.0f;
-    private float a3 = 0.0f;
+    private float distance1 = 0.0f;
+    private float distance2 = 0.0f;
+    private float distance3 = 0.0f;
     private bool InPool = false;
     private bool AtTop = false;
     private Transform currentTarget;
@@ -105,18 +105,18 @@ public class Arrow : MonoBehaviour {
         // Checked first, so At_Top wins over In_Pool when both are set.
         if (AtTop)
         {
-            a1 = Vector3.Distance(transform.position, tube1.transform.position);
-            a2 = Vector3.Distance(transform.position, tube2.transform.position);
-            a3 = Vector3.Distance(transform.position, tube3.transform.position);
+            distance1 = Vector3.Distance(transform.position, tube1.transform.position);
+            distance2 = Vector3.Distance(transform.position, tube2.transform.position);
+            distance3 = Vector3.Distance(transform.position, tube3.transform.position);
 
             // On a tie the first match in the order tube1, tube2, tube3 is chosen.
-            float a = Mathf.Min(a1, a2, a3);
+            float nearestTubeDistance = Mathf.Min(distance1, distance2, distance3);
 
-            if (a == a1)
+            if (nearestTubeDistance == distance1)
             {
                 transform.LookAt(tube1.transform);
             }
-            else if (a == a2)
+            else if (nearestTubeDistance == distance2)
             {
                 transform.LookAt(tube2.transform);
             }
@@ -134,17 +134,17 @@ public class Arrow : MonoBehaviour {
             else
             {
                 // With no target set, falls back to the nearest of the three slide arrows.
-                a1 = Vector3.Distance(transform.position, arrow_1.transform.position);
-                a2 = Vector3.Distance(transform.position, arrow_2.transform.position);
-                a3 = Vector3.Distance(transform.position, arrow_3.transform.position);
+                distance1 = Vector3.Distance(transform.position, arrow_1.transform.position);
+                distance2 = Vector3.Distance(transform.position, arrow_2.transform.position);
+                distance3 = Vector3.Distance(transform.position, arrow_3.transform.position);
 
-                float b = Mathf.Min(a1, a2, a3);
+                float nearestArrowDistance = Mathf.Min(distance1, distance2, distance3);
 
-                if (b == a1)
+                if (nearestArrowDistance == distance1)
                 {
                     transform.LookAt(arrow_1.transform);
                 }
-                else if (b == a2)
+                else if (nearestArrowDistance == distance2)
                 {
                     transform.LookAt(arrow_2.transform);
                 }
@@ -206,17 +206,17 @@ public class Arrow : MonoBehaviour {
         {
             return;
         }
-        // The int overload excludes the upper bound, so x is 0..6 and slide 7 is never picked
+        // The int overload excludes the upper bound, so slideNumber is 0..6 and slide 7 is never picked
         // here.
-        int x = Random.Range(0, 7);
-        switch (x)
+        int slideNumber = Random.Range(0, 7);
+        switch (slideNumber)
         {
             // Slide numbers map to unlock keys out of order (0 to Track1, 1 to Track3, 5 to Track2
             // and so on). A stored 1 means unlocked.
             case 0:
                 if (PlayerPrefs.GetInt("Track1", 0) == 1)
                 {
-                    SetArrow(x);
+                    SetArrow(slideNumber);
                 }
                 else
                 {
@@ -227,7 +227,7 @@ public class Arrow : MonoBehaviour {
             case 1:
                 if (PlayerPrefs.GetInt("Track3", 0) == 1)
                 {
-                    SetArrow(x);
+                    SetArrow(slideNumber);
                 }
                 else
                 {
@@ -237,7 +237,7 @@ public class Arrow : MonoBehaviour {
             case 2:
                 if (PlayerPrefs.GetInt("Track6", 0) == 1)
                 {
-                    SetArrow(x);
+                    SetArrow(slideNumber);
                 }
                 else
                 {
@@ -247,7 +247,7 @@ public class Arrow : MonoBehaviour {
             case 3:
                 if (PlayerPrefs.GetInt("Track4", 0) == 1)
                 {
-                    SetArrow(x);
+                    SetArrow(slideNumber);
                 }
                 else
                 {
@@ -257,7 +257,7 @@ public class Arrow : MonoBehaviour {
             case 4:
                 if (PlayerPrefs.GetInt("Track7", 0) == 1)
                 {
-                    SetArrow(x);
+                    SetArrow(slideNumber);
                 }
                 else
                 {
@@ -267,7 +267,7 @@ public class Arrow : MonoBehaviour {
             case 5:
                 if (PlayerPrefs.GetInt("Track2", 0) == 1)
                 {
-                    SetArrow(x);
+                    SetArrow(slideNumber);
                 }
                 else
                 {
@@ -277,7 +277,7 @@ public class Arrow : MonoBehaviour {
             case 6:
                 if (PlayerPrefs.GetInt("Track5", 0) == 1)
                 {
-                    SetArrow(x);
+                    SetArrow(slideNumber);
                 }
                 else
                 {

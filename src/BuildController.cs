@@ -20,22 +20,22 @@ public class BuildController : MonoBehaviour {
     /// so Count is at least 1 and Count-2 is valid after each Add.
     /// </summary>
     private List<GameObject> lastTrack = new List<GameObject>();
-    private Vector3 temp;
-    private int test = 1;
+    private Vector3 nextPosition;
+    private int pipeDirection = 1;
 
     private Vector3 endOfRide;
     public float offset;
 
 	void Start () {
         lastTrack.Add(startTrack);
-        test= 1;
+        pipeDirection= 1;
 	}
 
     /// <summary>
     /// Order matters: the old tail gets NextTrack before the Add, then the new tail's PrevTrack
     /// points back at the entry before it.
     /// </summary>
-    private void Handle(GameObject pipe)
+    private void AppendTrack(GameObject pipe)
     {
         lastTrack[lastTrack.Count-1].GetComponentInChildren<Track>().NextTrack = pipe.GetComponentInChildren<Track>();
 
@@ -50,13 +50,13 @@ public class BuildController : MonoBehaviour {
         if (lastTrack[lastTrack.Count - 1].gameObject.name.Contains("HighStraight"))
         {
             // Offsets use this controller's axes, not the last piece's rotation. If neither x nor
-            // z is set, temp keeps the previous position.
+            // z is set, nextPosition keeps the previous position.
             if (x)
-            temp = lastTrack[lastTrack.Count -1].transform.position + (-transform.up * 1.8f) + (transform.forward * 7.82f)+ (transform.right*0);
+            nextPosition = lastTrack[lastTrack.Count -1].transform.position + (-transform.up * 1.8f) + (transform.forward * 7.82f)+ (transform.right*0);
             if(z)
-            temp = lastTrack[lastTrack.Count - 1].transform.position + (-transform.up * 1.8f) + (transform.right * 7.82f) + (transform.forward * 0);
+            nextPosition = lastTrack[lastTrack.Count - 1].transform.position + (-transform.up * 1.8f) + (transform.right * 7.82f) + (transform.forward * 0);
 
-            GameObject newTrack = Instantiate(Resources.Load("PipeTrack"), temp, Quaternion.Euler(0f, 180f+offset, 0f)) as GameObject;
+            GameObject newTrack = Instantiate(Resources.Load("PipeTrack"), nextPosition, Quaternion.Euler(0f, 180f+offset, 0f)) as GameObject;
 
             lastTrack[lastTrack.Count - 1].GetComponentInChildren<Track>().NextTrack = newTrack.GetComponentInChildren<Track>();
 
@@ -68,30 +68,26 @@ public class BuildController : MonoBehaviour {
         // too, so one call places two pieces.
         if (lastTrack[lastTrack.Count - 1].gameObject.name.Contains("PipeTrack"))
         {
-            // test picks a direction: 1 forward, 2 right, 3 back, 4 left, each 5 units from the
+            // pipeDirection picks a direction: 1 forward, 2 right, 3 back, 4 left, each 5 units from the
             // last piece.
-            switch (test)
+            switch (pipeDirection)
             {
                 case 1:
-                    temp = lastTrack[lastTrack.Count - 1].transform.position + transform.forward * 5f;
-                    GameObject test1 = Instantiate(Resources.Load("PipeTrack"), temp, Quaternion.Euler(0f, 180f + offset, 0f)) as GameObject;
-                    Handle(test1);
+                    nextPosition = lastTrack[lastTrack.Count - 1].transform.position + transform.forward * 5f;
+                    AppendTrack(Instantiate(Resources.Load("PipeTrack"), nextPosition, Quaternion.Euler(0f, 180f + offset, 0f)) as GameObject);
 
                     break;
                 case 2:
-                    temp = lastTrack[lastTrack.Count - 1].transform.position + transform.right * 5f;
-                    GameObject test2 = Instantiate(Resources.Load("PipeTrack"), temp, Quaternion.Euler(0f, 90f, 0f)) as GameObject;
-                    Handle(test2);
+                    nextPosition = lastTrack[lastTrack.Count - 1].transform.position + transform.right * 5f;
+                    AppendTrack(Instantiate(Resources.Load("PipeTrack"), nextPosition, Quaternion.Euler(0f, 90f, 0f)) as GameObject);
                     break;
                 case 3:
-                    temp = lastTrack[lastTrack.Count - 1].transform.position - transform.forward * 5f;
-                    GameObject test3 = Instantiate(Resources.Load("PipeTrack"), temp, Quaternion.Euler(0f, 180f + offset, 0f)) as GameObject;
-                    Handle(test3);
+                    nextPosition = lastTrack[lastTrack.Count - 1].transform.position - transform.forward * 5f;
+                    AppendTrack(Instantiate(Resources.Load("PipeTrack"), nextPosition, Quaternion.Euler(0f, 180f + offset, 0f)) as GameObject);
                     break;
                 case 4:
-                    temp = lastTrack[lastTrack.Count - 1].transform.position - transform.right * 5f;
-                    GameObject test4 = Instantiate(Resources.Load("PipeTrack"), temp, Quaternion.Euler(0f, 180f + offset, 0f)) as GameObject;
-                    Handle(test4);
+                    nextPosition = lastTrack[lastTrack.Count - 1].transform.position - transform.right * 5f;
+                    AppendTrack(Instantiate(Resources.Load("PipeTrack"), nextPosition, Quaternion.Euler(0f, 180f + offset, 0f)) as GameObject);
                     break;
             }
         }
@@ -100,18 +96,18 @@ public class BuildController : MonoBehaviour {
             if(forward)
             {
            if (x)
-                temp = lastTrack[lastTrack.Count - 1].transform.position + -transform.up * .35f + (transform.forward * 5.3f) + transform.right*0;
+                nextPosition = lastTrack[lastTrack.Count - 1].transform.position + -transform.up * .35f + (transform.forward * 5.3f) + transform.right*0;
             if(z)
-                temp = lastTrack[lastTrack.Count - 1].transform.position + -transform.up * .35f + (transform.forward * 5.3f) + (transform.right * 7.75f);
+                nextPosition = lastTrack[lastTrack.Count - 1].transform.position + -transform.up * .35f + (transform.forward * 5.3f) + (transform.right * 7.75f);
             }
             if(backwards)
             {
                 if (x)
-                    temp = lastTrack[lastTrack.Count - 1].transform.position + -transform.up * .35f + (-transform.forward * 7.3f) + (transform.right * 5.3f) ;
+                    nextPosition = lastTrack[lastTrack.Count - 1].transform.position + -transform.up * .35f + (-transform.forward * 7.3f) + (transform.right * 5.3f) ;
                 if(z)
-                    temp = lastTrack[lastTrack.Count - 1].transform.position + -transform.up * .35f + (-transform.forward * 5.3f) + -(transform.right * 7.75f);
+                    nextPosition = lastTrack[lastTrack.Count - 1].transform.position + -transform.up * .35f + (-transform.forward * 5.3f) + -(transform.right * 7.75f);
             }
-            GameObject newTrack = Instantiate(Resources.Load("PipeTrack"), temp, Quaternion.Euler(0f, 0f - offset, 0f)) as GameObject;
+            GameObject newTrack = Instantiate(Resources.Load("PipeTrack"), nextPosition, Quaternion.Euler(0f, 0f - offset, 0f)) as GameObject;
 
             lastTrack[lastTrack.Count - 1].GetComponentInChildren<Track>().NextTrack = newTrack.GetComponentInChildren<Track>();
 
@@ -128,12 +124,12 @@ public class BuildController : MonoBehaviour {
         if (lastTrack[lastTrack.Count - 1].gameObject.name.Contains("StraightLow"))
         {
             if(x)
-            temp = lastTrack[lastTrack.Count - 1].transform.position + (-transform.up * 1.4f) + (transform.forward * 3.5f);
+            nextPosition = lastTrack[lastTrack.Count - 1].transform.position + (-transform.up * 1.4f) + (transform.forward * 3.5f);
             if(z)
-            temp = lastTrack[lastTrack.Count - 1].transform.position + (-transform.up * 1.4f) + (transform.right * 3.5f);
+            nextPosition = lastTrack[lastTrack.Count - 1].transform.position + (-transform.up * 1.4f) + (transform.right * 3.5f);
 
             // HighStraight is pitched 39.205 degrees about X; the yaw follows offset.
-            GameObject newTrack = Instantiate(Resources.Load("HighStraight"), temp, Quaternion.Euler(39.205f, offset, 0f)) as GameObject;
+            GameObject newTrack = Instantiate(Resources.Load("HighStraight"), nextPosition, Quaternion.Euler(39.205f, offset, 0f)) as GameObject;
 
             lastTrack[lastTrack.Count - 1].GetComponentInChildren<Track>().NextTrack = newTrack.GetComponentInChildren<Track>();
 
@@ -147,9 +143,9 @@ public class BuildController : MonoBehaviour {
         if (lastTrack[lastTrack.Count - 1].gameObject.name.Contains("Starter"))
         {
             if (x)
-                temp = lastTrack[lastTrack.Count - 1].transform.position + (-transform.up * 1.4f) + (transform.forward * 3.5f);
+                nextPosition = lastTrack[lastTrack.Count - 1].transform.position + (-transform.up * 1.4f) + (transform.forward * 3.5f);
 
-            GameObject newTrack = Instantiate(Resources.Load("HighStraight"), temp, Quaternion.Euler(39.205f, offset, 0f)) as GameObject;
+            GameObject newTrack = Instantiate(Resources.Load("HighStraight"), nextPosition, Quaternion.Euler(39.205f, offset, 0f)) as GameObject;
 
             lastTrack[lastTrack.Count - 1].GetComponentInChildren<Track>().NextTrack = newTrack.GetComponentInChildren<Track>();
 
@@ -163,10 +159,10 @@ public class BuildController : MonoBehaviour {
         if (lastTrack[lastTrack.Count - 1].gameObject.name.Contains("StraightRight"))
         {
             if (x)
-                temp = lastTrack[lastTrack.Count - 1].transform.position + (-transform.up * 0f) + (transform.forward * 2f) + (transform.right *0);
+                nextPosition = lastTrack[lastTrack.Count - 1].transform.position + (-transform.up * 0f) + (transform.forward * 2f) + (transform.right *0);
             if(z)
-                temp = lastTrack[lastTrack.Count - 1].transform.position + -transform.up * .35f + (transform.forward * 5.35f) + (transform.right *5.3f);
-            GameObject newTrack = Instantiate(Resources.Load("StraightLow"), temp, Quaternion.Euler(0f, 0f + offset, 0f)) as GameObject;
+                nextPosition = lastTrack[lastTrack.Count - 1].transform.position + -transform.up * .35f + (transform.forward * 5.35f) + (transform.right *5.3f);
+            GameObject newTrack = Instantiate(Resources.Load("StraightLow"), nextPosition, Quaternion.Euler(0f, 0f + offset, 0f)) as GameObject;
 
             lastTrack[lastTrack.Count - 1].GetComponentInChildren<Track>().NextTrack = newTrack.GetComponentInChildren<Track>();
 
@@ -180,8 +176,8 @@ public class BuildController : MonoBehaviour {
         if (lastTrack[lastTrack.Count - 1].gameObject.name.Contains("PipeTrack"))
         {
             if (x)
-                temp = lastTrack[lastTrack.Count - 1].transform.position + (-transform.up * 0f) + (transform.forward * 2f);
-            GameObject newTrack = Instantiate(Resources.Load("StraightRight"), temp, Quaternion.Euler(0f, 0f + offset, 0f)) as GameObject;
+                nextPosition = lastTrack[lastTrack.Count - 1].transform.position + (-transform.up * 0f) + (transform.forward * 2f);
+            GameObject newTrack = Instantiate(Resources.Load("StraightRight"), nextPosition, Quaternion.Euler(0f, 0f + offset, 0f)) as GameObject;
 
             lastTrack[lastTrack.Count - 1].GetComponentInChildren<Track>().NextTrack = newTrack.GetComponentInChildren<Track>();
 
@@ -190,18 +186,18 @@ public class BuildController : MonoBehaviour {
             lastTrack[lastTrack.Count - 1].GetComponentInChildren<Track>().PrevTrack = lastTrack[lastTrack.Count - 2].GetComponentInChildren<Track>();
 
             // Each StraightRight moves the next PipeTrack direction a step through 1 to 4.
-            SwitchXZ();
+            NextPipeDirection();
         }
     }
 
 
-    private void SwitchXZ()
+    private void NextPipeDirection()
     {
         // Wraps 4 back to 1.
-        test++;
-        if(test >=5)
+        pipeDirection++;
+        if(pipeDirection >=5)
         {
-            test = 1;
+            pipeDirection = 1;
         }
     }
 

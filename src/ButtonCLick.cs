@@ -20,12 +20,12 @@ public class ButtonCLick : MonoBehaviour {
     void OnLevelWasLoaded(int level)
     {
         Button[] buttons = FindObjectsOfType<Button>(); 
-        foreach(Button b in buttons)
+        foreach(Button button in buttons)
         {
-            b.gameObject.AddComponent<AudioSource>();
-            AudioSource auz = b.GetComponent<AudioSource>();
+            button.gameObject.AddComponent<AudioSource>();
+            AudioSource audioSource = button.GetComponent<AudioSource>();
 
-            b.onClick.AddListener(delegate () { auz.PlayOneShot(click, 1);});
+            button.onClick.AddListener(delegate () { audioSource.PlayOneShot(click, 1);});
         }
       
     }

@@ -16,7 +16,7 @@ public class Fly : MonoBehaviour
 
     public GameObject[] hero;
 
-    private bool use;
+    private bool anyHeroActive;
     private bool midAir;
 
     private float timer = 20f;
@@ -37,10 +37,10 @@ public class Fly : MonoBehaviour
         {
             if (hero[i].active == true)
             {
-                use = true;
+                anyHeroActive = true;
             }
         }
-        if (use == false)
+        if (anyHeroActive == false)
         {
             Destroy(this.gameObject);
         }

@@ -10,7 +10,7 @@ public class HelloweenCollector : MonoBehaviour {
     public GameObject[] hints;
     public GameObject picture;
     private GameObject loadingScreen;
-    int i;
+    int hintIndex;
     private int maxCount = 5;
     // Use this for initialization
     void Start () {
@@ -53,13 +53,13 @@ public class HelloweenCollector : MonoBehaviour {
 
         // The texture is loaded from Resources by the index stored in ShowHint, so index 3 loads
         // "3".
-        picture.GetComponentInChildren<RawImage>().texture = Resources.Load((i).ToString()) as Texture;
+        picture.GetComponentInChildren<RawImage>().texture = Resources.Load(hintIndex.ToString()) as Texture;
     }
 
     public void ShowHint(int index)
     {
         // Kept for RewardVideoSuccess, which runs after the ad finishes.
-        i = index;
+        hintIndex = index;
         LoadingScreen.Instance.ShowLoadingScreen();
 		WelbeVel.Ads.VideoAdHandler.ShowRewardVideo(RewardVideoSuccess, RewardVideoFail, null);
     }
@@ -75,11 +75,11 @@ public class HelloweenCollector : MonoBehaviour {
             cash += 50;
             PlayerPrefs.SetInt("Cash", cash);
             GameObject.FindObjectOfType<PlayerManager>().Set_Cash_Text();
-            StartCoroutine(timer());
+            StartCoroutine(ShowRewardMessage());
         }
     }
 
-    IEnumerator timer()
+    IEnumerator ShowRewardMessage()
     {
         // The reward message appears four seconds after the coins are added.
         yield return new WaitForSeconds(4);

@@ -3,13 +3,13 @@ using UnityEngine;
 public class HitEffect : MonoBehaviour
 {
     public AudioClip hitsound;
-    AudioSource AS;
+    AudioSource audioSource;
     public ParticleSystem particle;
     GameObject hitobject;
     // Use this for initialization
     void Start()
     {
-        AS = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
         // Only one tagged object is cached here.
         hitobject = GameObject.FindGameObjectWithTag("HitObject");
     }
@@ -18,7 +18,7 @@ public class HitEffect : MonoBehaviour
     {
         if (other.tag == "HitObject")
         {
-            AS.PlayOneShot(hitsound);
+            audioSource.PlayOneShot(hitsound);
             particle.Play();
             other.gameObject.SetActive(false);
         }

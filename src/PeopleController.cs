@@ -29,8 +29,7 @@ public class PeopleController : MonoBehaviour
     public void SetTarget(Vector3 _target)
     {
         // Keeps its own height so LookAt only turns it about the vertical axis.
-        Vector3 vec = new Vector3(_target.x, transform.position.y, _target.z);
-        transform.LookAt(vec);
+        transform.LookAt(new Vector3(_target.x, transform.position.y, _target.z));
     }
 
     void Update()

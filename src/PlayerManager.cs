@@ -384,8 +384,8 @@ public class PlayerManager : MonoBehaviour
 		{
 			isClose = true;
 			SoundManager.Instance.Play_Elevator_Sound();
-			Current_Tube_Tag = other.tag.ToString();
-			Current_Tube_Name = other.name.ToString();
+			Current_Tube_Tag = other.tag;
+			Current_Tube_Name = other.name;
 			// tempMat keeps the material of the tube being looked at, so a later video unlock or
 			// purchase can apply it to Current_Mat.
 			tempMat = R1;
@@ -409,8 +409,8 @@ public class PlayerManager : MonoBehaviour
 		{
 			isClose = true;
 			SoundManager.Instance.Play_Elevator_Sound();
-			Current_Tube_Tag = other.tag.ToString();
-			Current_Tube_Name = other.name.ToString();
+			Current_Tube_Tag = other.tag;
+			Current_Tube_Name = other.name;
 			tempMat = R2;
 			if (Check_Lock_State(other.tag))
 			{
@@ -422,19 +422,18 @@ public class PlayerManager : MonoBehaviour
 			{
 				Buy_Button.gameObject.SetActive(true);
 				Game_Play_Controller.GetComponent<GamePlayController>().Show_Vdeo_Panel();
-				string detail = "Unlock this for " + other.name;
-				Show_Info_Anim(detail);
+				Show_Info_Anim("Unlock this for " + other.name);
 				// The object name doubles as the price, so a tube object must be named with a
 				// plain integer or int.Parse throws here. A tube named "80" costs 80 cash.
-				Current_Price = int.Parse(other.name.ToString());
+				Current_Price = int.Parse(other.name);
 			}
 		}
 		else if (other.tag == "YellowTube")
 		{
 			isClose = true;
 			SoundManager.Instance.Play_Elevator_Sound();
-			Current_Tube_Tag = other.tag.ToString();
-			Current_Tube_Name = other.name.ToString();
+			Current_Tube_Tag = other.tag;
+			Current_Tube_Name = other.name;
 			tempMat = Y1;
 			if (Check_Lock_State(other.tag))
 			{
@@ -446,17 +445,16 @@ public class PlayerManager : MonoBehaviour
 			{
 				Buy_Button.gameObject.SetActive(true);
 				Game_Play_Controller.GetComponent<GamePlayController>().Show_Vdeo_Panel();
-				string detail = "Unlock this for " + other.name;
-				Show_Info_Anim(detail);
-				Current_Price = int.Parse(other.name.ToString());
+				Show_Info_Anim("Unlock this for " + other.name);
+				Current_Price = int.Parse(other.name);
 			}
 		}
 		else if (other.tag == "SlimeBoat")
 		{
 			isClose = true;
 			SoundManager.Instance.Play_Elevator_Sound();
-			Current_Tube_Tag = other.tag.ToString();
-			Current_Tube_Name = other.name.ToString();
+			Current_Tube_Tag = other.tag;
+			Current_Tube_Name = other.name;
 			if (Check_Lock_State(other.tag))
 			{
 				Show_Info_Anim("Press SELECT button to choose this.");
@@ -472,8 +470,8 @@ public class PlayerManager : MonoBehaviour
 		{
 			isClose = true;
 			SoundManager.Instance.Play_Elevator_Sound();
-			Current_Tube_Tag = other.tag.ToString();
-			Current_Tube_Name = other.name.ToString();
+			Current_Tube_Tag = other.tag;
+			Current_Tube_Name = other.name;
 			tempMat = Y2;
 			if (Check_Lock_State(other.tag))
 			{
@@ -485,17 +483,16 @@ public class PlayerManager : MonoBehaviour
 			{
 				Buy_Button.gameObject.SetActive(true);
 				Game_Play_Controller.GetComponent<GamePlayController>().Show_Vdeo_Panel();
-				string detail = "Unlock this for " + other.name;
-				Show_Info_Anim(detail);
-				Current_Price = int.Parse(other.name.ToString());
+				Show_Info_Anim("Unlock this for " + other.name);
+				Current_Price = int.Parse(other.name);
 			}
 		}
 		else if (other.tag == "BlueTube")
 		{
 			isClose = true;
 			SoundManager.Instance.Play_Elevator_Sound();
-			Current_Tube_Tag = other.tag.ToString();
-			Current_Tube_Name = other.name.ToString();
+			Current_Tube_Tag = other.tag;
+			Current_Tube_Name = other.name;
 			tempMat = B1;
 			if (Check_Lock_State(other.tag))
 			{
@@ -513,8 +510,8 @@ public class PlayerManager : MonoBehaviour
 		{
 			isClose = true;
 			SoundManager.Instance.Play_Elevator_Sound();
-			Current_Tube_Tag = other.tag.ToString();
-			Current_Tube_Name = other.name.ToString();
+			Current_Tube_Tag = other.tag;
+			Current_Tube_Name = other.name;
 			tempMat = B2;
 			if (Check_Lock_State(other.tag))
 			{
@@ -526,9 +523,8 @@ public class PlayerManager : MonoBehaviour
 			{
 				Buy_Button.gameObject.SetActive(true);
 				Game_Play_Controller.GetComponent<GamePlayController>().Show_Vdeo_Panel();
-				string detail = "Unlock this for " + other.name;
-				Show_Info_Anim(detail);
-				Current_Price = int.Parse(other.name.ToString());
+				Show_Info_Anim("Unlock this for " + other.name);
+				Current_Price = int.Parse(other.name);
 			}
 		}
 		else if (other.name == "exit")
@@ -774,8 +770,8 @@ public class PlayerManager : MonoBehaviour
 
 	private void Elevator_Up_Enable_Player()
 	{
-		transform.position = Station.transform.Find("PlayerPosition").transform.position;
-		transform.LookAt(Station.transform.Find("PlayerLook").transform);
+		transform.position = Station.transform.Find("PlayerPosition").position;
+		transform.LookAt(Station.transform.Find("PlayerLook"));
 		FindObjectOfType<AutoCam>().SetTarget(transform.Find("CamTarget").transform);
 		transform.GetChild(2).gameObject.SetActive(true);
 		Game_Play_Controller.GetComponent<GamePlayController>().fade_in_panel.SetActive(false);
@@ -890,9 +886,9 @@ public class PlayerManager : MonoBehaviour
 	/// <summary>
 	/// Any value but 1, including a missing key, counts as locked.
 	/// </summary>
-	private bool Check_Lock_State(string str)
+	private bool Check_Lock_State(string key)
 	{
-		if (PlayerPrefs.GetInt(str) == 1)
+		if (PlayerPrefs.GetInt(key) == 1)
 		{
 			return true;
 		}
@@ -1128,10 +1124,10 @@ public class PlayerManager : MonoBehaviour
 	{
 		Debug.Log("On IAP Purchase, adding " + cashAmmount + " cash.");
 
-		int oldAmmount = PlayerPrefs.GetInt("Cash", 40);
+		int cash = PlayerPrefs.GetInt("Cash", 40);
 
-		oldAmmount += cashAmmount;
-		PlayerPrefs.SetInt("Cash", oldAmmount);
+		cash += cashAmmount;
+		PlayerPrefs.SetInt("Cash", cash);
 
 		if (loadingScreen == null)
 			FindLoadingScreen();

@@ -1,11 +1,10 @@
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public class PumpkinGame : MonoBehaviour
 {
-    private string StrNo;
+    private string pumpkinName;
     void Awake()
     {
         // The save key is this object's own name, so a pumpkin found in an earlier session is
@@ -15,10 +14,10 @@ public class PumpkinGame : MonoBehaviour
             FindObjectOfType<HelloweenCollector>().count += 1;
             FindObjectOfType<HelloweenCollector>().PumkinCanvas.SetActive(true);
             FindObjectOfType<HelloweenCollector>().PumkinCanvas.GetComponentInChildren<Text>().text = "FOUND " + FindObjectOfType<HelloweenCollector>().count + "/5 PUMPKINS";
-            StrNo = this.gameObject.name;
+            pumpkinName = this.gameObject.name;
             // The last character of the name picks the UI icon, a GameObject named by that one
             // character, so each pumpkin name must end in a different character.
-            char lastNum = StrNo[StrNo.Length - 1];
+            char lastNum = pumpkinName[pumpkinName.Length - 1];
             Debug.Log(lastNum);
             GameObject.Find(lastNum.ToString()).GetComponent<RawImage>().color = new Color(255, 255, 255, 255);
             Destroy(this.gameObject);
@@ -39,19 +38,14 @@ public class PumpkinGame : MonoBehaviour
         // Only the player finds a pumpkin, once: trigger events still reach a disabled component.
         if (!enabled || other.tag != "Player") return;
 
-        string name = this.gameObject.name;
-        var numbers = name.ToArray().Reverse().TakeWhile(char.IsNumber).Reverse();
-        string reverseNumbers = string.Concat(numbers); 
-
-
         // Marks this pumpkin as found under its name, which Awake reads on the next load.
         PlayerPrefs.SetInt(this.gameObject.name,1);
         FindObjectOfType<HelloweenCollector>().count += 1;
         FindObjectOfType<HelloweenCollector>().PumkinCanvas.SetActive(true);
         FindObjectOfType<HelloweenCollector>().PumkinCanvas.GetComponentInChildren<Text>().text = "FOUND " + FindObjectOfType<HelloweenCollector>().count + "/5 PUMPKINS";
         
-        StrNo = this.gameObject.name;
-        char lastNum = StrNo[StrNo.Length - 1];
+        pumpkinName = this.gameObject.name;
+        char lastNum = pumpkinName[pumpkinName.Length - 1];
         Debug.Log(lastNum);
         this.enabled = false;
         GameObject.Find(lastNum.ToString()).GetComponent<RawImage>().color = new Color(255, 255, 255, 255);

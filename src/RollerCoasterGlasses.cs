@@ -12,14 +12,14 @@ using UnityStandardAssets.ImageEffects;
 /// </summary>
 public class RollerCoasterGlasses : MonoBehaviour
 {
-    bool FishEyes = false;
-    Fisheye FishEy;
+    bool animateFisheye = false;
+    Fisheye fisheye;
 
     public GameObject menu;
     void Start()
     {
 
-        FishEy = GetComponent<Fisheye>();
+        fisheye = GetComponent<Fisheye>();
 
 
 
@@ -28,12 +28,12 @@ public class RollerCoasterGlasses : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (FishEyes)
+        if (animateFisheye)
         {
             // Strength sweeps from 0 to 1.5 and back, every 9 s on X and every 15 s on Y, so the
             // two axes drift out of step.
-            FishEy.strengthX = Mathf.PingPong(Time.time / 3, 1.5f);
-            FishEy.strengthY = Mathf.PingPong(Time.time / 5, 1.5f);
+            fisheye.strengthX = Mathf.PingPong(Time.time / 3, 1.5f);
+            fisheye.strengthY = Mathf.PingPong(Time.time / 5, 1.5f);
         }
 
 
@@ -50,7 +50,7 @@ public class RollerCoasterGlasses : MonoBehaviour
         menu.SetActive(true);
         GetComponent<Colorblind>().enabled = false;
         GetComponent<Fisheye>().enabled = false;
-        FishEyes = false;
+        animateFisheye = false;
         GetComponent<GlowEffect>().enabled = false;
         GetComponent<LensAberrations>().enabled = false;
         StopCoroutine(ColorBlindEnumerator());
@@ -76,7 +76,7 @@ public class RollerCoasterGlasses : MonoBehaviour
         StartCoroutine(ColorBlindEnumerator());
 
 
-        FishEyes = false;
+        animateFisheye = false;
     }
 
     public void Cam2()
@@ -85,7 +85,7 @@ public class RollerCoasterGlasses : MonoBehaviour
         GetComponent<Fisheye>().enabled = true;
 
         // Lets Update animate the fisheye strength.
-        FishEyes = true;
+        animateFisheye = true;
     }
 
     public void Cam3()

@@ -87,8 +87,8 @@ public class SoundManager : MonoBehaviour {
 	/// Toggles the first child object, which carries the wind audio, rather than using the shared
 	/// source.
 	/// </summary>
-	public void Play_Wind_Sound (bool a) {
-		transform.GetChild(0).gameObject.SetActive(a);
+	public void Play_Wind_Sound (bool isOn) {
+		transform.GetChild(0).gameObject.SetActive(isOn);
 	}
 
 	public void Play_Train_Sound() {

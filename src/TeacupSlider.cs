@@ -18,8 +18,7 @@ public class TeacupSlider : MonoBehaviour {
 	}
 
 	public void camSlider () {
-		Transform camHoldedr = camHolder.transform;
 		// Slider at 1 gives 0 degrees of roll and slider at 0 gives 50 degrees.
-		camHoldedr.localRotation = Quaternion.Euler (0, 0, 50*(1 - _camSlider.value));
+		camHolder.transform.localRotation = Quaternion.Euler (0, 0, 50*(1 - _camSlider.value));
 	}
 }

@@ -20,13 +20,13 @@ public class TestScript : MonoBehaviour {
 	/// </summary>
 	IEnumerator Appear () {
 
-        float temp = 0;
+        float brightness = 0;
 
-        while(temp < 1)
+        while(brightness < 1)
         {
             yield return new WaitForSeconds(0.1f);
-            temp += 0.1f;
-            b1.GetComponent<Image>().color = new Color(temp, temp, temp, temp);
+            brightness += 0.1f;
+            b1.GetComponent<Image>().color = new Color(brightness, brightness, brightness, brightness);
         }
 
         yield break;

@@ -14,17 +14,17 @@ public class Testor : MonoBehaviour {
 	void Update () {
 		if(Input.GetMouseButtonDown(0)){
 			screenPos = myCam.WorldToScreenPoint(transform.position);
-			Vector3 v3 = Input.mousePosition - screenPos;
+			Vector3 toMouse = Input.mousePosition - screenPos;
 			// Stores the gap between the object's facing and the click direction, so the drag
 			// rotates relative to it and does not snap.
-			angleOffset = (Mathf.Atan2(transform.right.y, transform.right.x) - Mathf.Atan2(v3.y, v3.x)) * Mathf.Rad2Deg;
+			angleOffset = (Mathf.Atan2(transform.right.y, transform.right.x) - Mathf.Atan2(toMouse.y, toMouse.x)) * Mathf.Rad2Deg;
 		}
 
 		if(Input.GetMouseButton(0)){
 			// Reuses the screen point saved at mouse-down, so moving the object mid-drag does not
 			// shift the pivot.
-			Vector3 v3 = Input.mousePosition - screenPos;
-			float angle = Mathf.Atan2(v3.y, v3.x) * Mathf.Rad2Deg;
+			Vector3 toMouse = Input.mousePosition - screenPos;
+			float angle = Mathf.Atan2(toMouse.y, toMouse.x) * Mathf.Rad2Deg;
 			// The screen angle drives yaw about the world Y axis.
 			boatsContainer.transform.eulerAngles = new Vector3(0f, angle + angleOffset, 0f);
 		}

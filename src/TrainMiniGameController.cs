@@ -30,7 +30,7 @@ public class TrainMiniGameController : MonoBehaviour
 	private float timerMax = 8.0f;
 	private float timerMin = 1.2f;
 	private float animationSpeed = 1f;
-	int randomInt;
+	int trainDirection;
 	bool timerActive;
 
 	public bool rightGateOpened;
@@ -110,7 +110,7 @@ public class TrainMiniGameController : MonoBehaviour
 		//disable the timer
 		timerActive = false;
 		//check which direction the train should move into
-		if(randomInt == 0)
+		if(trainDirection == 0)
 		{
 			leftIndicator.SetActive(false);
 			TrainAnimator.Play ("train_left_to_right");	
@@ -143,8 +143,8 @@ public class TrainMiniGameController : MonoBehaviour
 		//enable the warning panel
 		warningPanel.SetActive (true);
 		//calculate next train 
-		randomInt = Random.Range (0, 2); 
-		if(randomInt == 0)
+		trainDirection = Random.Range (0, 2); 
+		if(trainDirection == 0)
 		{
 			leftIndicator.SetActive(true);
 			AS.PlayOneShot (TrainWhistle);
@@ -308,8 +308,7 @@ public class TrainMiniGameController : MonoBehaviour
 	public void ScoreToCash ()
 	{
 		// Score is lost when the scene unloads, so this runs before every scene change.
-		int t_cash = PlayerPrefs.GetInt ("Cash");
-		PlayerPrefs.SetInt ("Cash", t_cash + score / 2);
+		PlayerPrefs.SetInt ("Cash", PlayerPrefs.GetInt ("Cash") + score / 2);
 	}
 	public void RestartMiniGame ()
 	{

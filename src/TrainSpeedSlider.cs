@@ -31,11 +31,9 @@ public class TrainSpeedSlider : MonoBehaviour {
 	}
 
 	public void camSlider () {
-		Transform camHoldedr = camHolder.transform;
-		Transform camHolderr = camHolder2.transform;
 		// Both holders get the same roll: 0 degrees at slider 1 and 50 degrees at slider 0.
-		camHoldedr.localRotation = Quaternion.Euler (0, 0, 50*(1 - _camSlider.value));
-		camHolderr.localRotation = Quaternion.Euler (0, 0, 50*(1 - _camSlider.value));
+		camHolder.transform.localRotation = Quaternion.Euler (0, 0, 50*(1 - _camSlider.value));
+		camHolder2.transform.localRotation = Quaternion.Euler (0, 0, 50*(1 - _camSlider.value));
 	}
 
 	/// <summary>

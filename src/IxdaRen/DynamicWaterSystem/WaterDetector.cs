@@ -20,8 +20,8 @@ namespace IxdaRen.DynamicWaterSystem {
 
                     Camera.main.transform.SetParent(player.transform);
 
-                    Camera.main.transform.position = player.transform.GetChild(0).transform.position;
-                    Camera.main.transform.rotation = player.transform.GetChild(0).transform.rotation;
+                    Camera.main.transform.position = player.transform.GetChild(0).position;
+                    Camera.main.transform.rotation = player.transform.GetChild(0).rotation;
                 }
             }
         }
