@@ -19,7 +19,6 @@ public class Boat : MonoBehaviour {
 	/// Returns a new array in the order speed, durability, handling.
 	/// </summary>
 	public float[] GetStatistics(){
-		float[] dub = {speed, durability, handling};
-		return dub;
+		return new float[] {speed, durability, handling};
 	}
 }

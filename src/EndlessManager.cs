@@ -101,8 +101,7 @@ public class EndlessManager : MonoBehaviour
             return;
         }
 
-        float deltaT = Time.deltaTime;
-        remainingTime -= deltaT;
+        remainingTime -= Time.deltaTime;
         UpdateTime();
     }
 

@@ -114,8 +114,6 @@ public class SlideControls : MonoBehaviour
         // stays within -1 to 1.
         currentHorizontal = Mathf.Lerp(currentHorizontal, targetHorizontal, deltaTime * lerpSpeed);
 
-        float dH = (currentHorizontal - oldHorizontal);
-
         // Maps -1..1 steering onto the 0..1 spline range, so 0 is the slide centre at 0.5.
         SplineController.Position = (currentHorizontal + 1f) * 0.5f;
     }

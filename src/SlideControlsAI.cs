@@ -47,8 +47,6 @@ public class SlideControlsAI : SlideControls
         oldHorizontal = currentHorizontal;
         currentHorizontal = Mathf.Lerp(currentHorizontal, targetHorizontal, deltaTime * lerpSpeed);
 
-        float dH = (currentHorizontal - oldHorizontal);
-
         SplineController.Position = (currentHorizontal + 1f) * 0.5f;
     }
     #endregion

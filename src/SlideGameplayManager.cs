@@ -432,7 +432,7 @@ public class SlideGameplayManager : MonoBehaviour
 
         //show new reward based on distance travelled
         int oldReward = cashReward;
-        cashReward = (int)(BASE_CASH_REWARD + Mathf.CeilToInt(EndlessManager.TotalDistance * DISTANCE_TO_CASH));
+        cashReward = BASE_CASH_REWARD + Mathf.CeilToInt(EndlessManager.TotalDistance * DISTANCE_TO_CASH);
 
         Player_Cash += (cashReward - oldReward);
 
