@@ -135,11 +135,11 @@ public class TCS_GameplayHandler : MonoBehaviour
         switch (_gameType)
         {
             case GameType.freeRoamMode:
-                vehicleCamera.SetPlayerCar(vehicle.gameObject);
+                vehicleCamera.SetPlayerCar(vehicle);
 
-                int _plays = PlayerPrefs.GetInt("FreeRoamPlays");
-                _plays++;
-                PlayerPrefs.SetInt("FreeRoamPlays", _plays);
+                int freeRoamPlays = PlayerPrefs.GetInt("FreeRoamPlays");
+                freeRoamPlays++;
+                PlayerPrefs.SetInt("FreeRoamPlays", freeRoamPlays);
                 gameStarted = true;
                 break;
             case GameType.highwayMode:
@@ -152,14 +152,14 @@ public class TCS_GameplayHandler : MonoBehaviour
                 vehicle.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * 100f, ForceMode.VelocityChange);
                 vehicle.GetComponent<RCC_CarControllerV3>().highspeedsteerAngle = 15f;
 
-                vehicleCamera.SetPlayerCar(vehicle.gameObject);
+                vehicleCamera.SetPlayerCar(vehicle);
                 vehicleCamera.distance = 6.5f;
                 vehicleCamera.height = 7.5f;
                 vehicleCamera.reverseCam = false;
 
-                int _plays_two = PlayerPrefs.GetInt("TotalHighwayPlays");
-                _plays_two++;
-                PlayerPrefs.SetInt("TotalHighwayPlays", _plays_two);
+                int highwayPlays = PlayerPrefs.GetInt("TotalHighwayPlays");
+                highwayPlays++;
+                PlayerPrefs.SetInt("TotalHighwayPlays", highwayPlays);
 
                 gameStarted = true;
                 break;
@@ -167,11 +167,11 @@ public class TCS_GameplayHandler : MonoBehaviour
             case GameType.arenaMode:
 
                 TCS_ArenaHandler arena = FindObjectOfType<TCS_ArenaHandler>();
-                arena.playerVehicle = vehicle.gameObject;
+                arena.playerVehicle = vehicle;
 
-                int _plays_three = PlayerPrefs.GetInt("TotalArenaPlays");
-                _plays_three++;
-                PlayerPrefs.SetInt("TotalArenaPlays", _plays_three);
+                int arenaPlays = PlayerPrefs.GetInt("TotalArenaPlays");
+                arenaPlays++;
+                PlayerPrefs.SetInt("TotalArenaPlays", arenaPlays);
 
                 gameStarted = true;
                 break;
@@ -179,9 +179,9 @@ public class TCS_GameplayHandler : MonoBehaviour
         }
 
         // Counted for every mode, once per spawn.
-        int _totalplays = PlayerPrefs.GetInt("TotalPlays");
-        _totalplays++;
-        PlayerPrefs.SetInt("TotalPlays", _totalplays);
+        int totalPlays = PlayerPrefs.GetInt("TotalPlays");
+        totalPlays++;
+        PlayerPrefs.SetInt("TotalPlays", totalPlays);
     }
 
     public void NetworkUpdateHealthbar(object[] ob)

@@ -6,16 +6,16 @@ using UnityEngine.UI;
 /// </summary>
 public class TCS_GraphicsHigh: MonoBehaviour {
 
-    Image sprite;
+    Image image;
 
     public Sprite onSprite;
     Sprite offSprite;
 
 	void Awake()
     {
-        sprite = GetComponent<Image>();
+        image = GetComponent<Image>();
         // The sprite set in the editor is kept as the off state.
-        offSprite = sprite.sprite;
+        offSprite = image.sprite;
     }
 
 	void Update()
@@ -23,16 +23,16 @@ public class TCS_GraphicsHigh: MonoBehaviour {
 	
         if(QualitySettings.GetQualityLevel() == 2)
         {
-            if(sprite.sprite != onSprite)
+            if(image.sprite != onSprite)
             {
-                sprite.sprite = onSprite;
+                image.sprite = onSprite;
             }
         }
         else
         {
-            if (sprite.sprite != offSprite)
+            if (image.sprite != offSprite)
             {
-                sprite.sprite = offSprite;
+                image.sprite = offSprite;
             }
         }
 

@@ -7,15 +7,15 @@ using UnityEngine.UI;
 /// </summary>
 public class TCS_GraphicsLensFlares : MonoBehaviour {
 
-    Image sprite;
+    Image image;
 
     public Sprite onSprite;
     Sprite offSprite;
 
     void Awake()
     {
-        sprite = GetComponent<Image>();
-        offSprite = sprite.sprite;
+        image = GetComponent<Image>();
+        offSprite = image.sprite;
     }
 
     /// <summary>
@@ -41,16 +41,16 @@ public class TCS_GraphicsLensFlares : MonoBehaviour {
     {
         if (PlayerPrefs.GetInt("LensFlares", 1) == 1)
         {
-            if (sprite.sprite != onSprite)
+            if (image.sprite != onSprite)
             {
-                sprite.sprite = onSprite;
+                image.sprite = onSprite;
             }
         }
         else
         {
-            if (sprite.sprite != offSprite)
+            if (image.sprite != offSprite)
             {
-                sprite.sprite = offSprite;
+                image.sprite = offSprite;
             }
         }
     }

@@ -43,11 +43,11 @@ public class TCS_LightsShowroom : MonoBehaviour {
 
         if (parentLights.Length > 0)
         {
-            foreach (Light lights in parentLights)
+            foreach (Light light in parentLights)
             {
                 // Lerps from the already updated material color, so lights run one step ahead of
                 // the material.
-                lights.color = new Color(Mathf.Lerp(illuminMaterial.color.r, red, Time.deltaTime / 3f), Mathf.Lerp(illuminMaterial.color.g, green, Time.deltaTime / 3f), Mathf.Lerp(illuminMaterial.color.b, blue, Time.deltaTime / 3f), 1.0f);
+                light.color = new Color(Mathf.Lerp(illuminMaterial.color.r, red, Time.deltaTime / 3f), Mathf.Lerp(illuminMaterial.color.g, green, Time.deltaTime / 3f), Mathf.Lerp(illuminMaterial.color.b, blue, Time.deltaTime / 3f), 1.0f);
             }
         }
     }

@@ -26,33 +26,33 @@ public class TCS_LightsSiren : MonoBehaviour {
             // fades.
             if (Mathf.Approximately((int)Time.time % 2, 0) && Mathf.Approximately((int)(Time.time * 20f) % 3, 0))
             {
-                foreach (Light lights in lightGroup1)
+                foreach (Light light in lightGroup1)
                 {
                     // Rising uses a factor of 50 against 10 for fading, so lights flash on fast
                     // and die off slowly.
-                    lights.intensity = Mathf.Lerp(lights.intensity, 3, Time.deltaTime * 50f);
+                    light.intensity = Mathf.Lerp(light.intensity, 3, Time.deltaTime * 50f);
                 }
             }
             else
             {
-                foreach (Light lights in lightGroup1)
+                foreach (Light light in lightGroup1)
                 {
-                    lights.intensity = Mathf.Lerp(lights.intensity, 0, Time.deltaTime * 10f);
+                    light.intensity = Mathf.Lerp(light.intensity, 0, Time.deltaTime * 10f);
                 }
                 // Group 2 uses the same tick rule but only in odd seconds or off-ticks,
                 // alternating with group 1.
                 if (Mathf.Approximately((int)(Time.time * 20f) % 3, 0))
                 {
-                    foreach (Light lights in lightGroup2)
+                    foreach (Light light in lightGroup2)
                     {
-                        lights.intensity = Mathf.Lerp(lights.intensity, 3, Time.deltaTime * 50f);
+                        light.intensity = Mathf.Lerp(light.intensity, 3, Time.deltaTime * 50f);
                     }
                 }
                 else
                 {
-                    foreach (Light lights in lightGroup2)
+                    foreach (Light light in lightGroup2)
                     {
-                        lights.intensity = Mathf.Lerp(lights.intensity, 0, Time.deltaTime * 10f);
+                        light.intensity = Mathf.Lerp(light.intensity, 0, Time.deltaTime * 10f);
                     }
                 }
             }
@@ -61,16 +61,16 @@ public class TCS_LightsSiren : MonoBehaviour {
             // headlight pulse.
             if (Mathf.Approximately((int)(Time.time * 10f) % 40, 0))
             {
-                foreach (Light lights in headLights)
+                foreach (Light light in headLights)
                 {
-                    lights.intensity = Mathf.Lerp(lights.intensity, 3, Time.deltaTime * 50f);
+                    light.intensity = Mathf.Lerp(light.intensity, 3, Time.deltaTime * 50f);
                 }
             }
             else
             {
-                foreach (Light lights in headLights)
+                foreach (Light light in headLights)
                 {
-                    lights.intensity = Mathf.Lerp(lights.intensity, 0, Time.deltaTime * 10f);
+                    light.intensity = Mathf.Lerp(light.intensity, 0, Time.deltaTime * 10f);
                 }
             }
 
@@ -85,17 +85,17 @@ public class TCS_LightsSiren : MonoBehaviour {
                 // leave it unchanged.
                 if (Mathf.Approximately((int)(Time.time * 20f) % 20, 0))
                 {
-                    foreach (Light lights in lightGroup1)
+                    foreach (Light light in lightGroup1)
                     {
-                        lights.intensity = Mathf.Lerp(lights.intensity, 3, Time.deltaTime * 50f);
+                        light.intensity = Mathf.Lerp(light.intensity, 3, Time.deltaTime * 50f);
                     }
                 }
             }
             else
             {
-                foreach (Light lights in lightGroup1)
+                foreach (Light light in lightGroup1)
                 {
-                    lights.intensity = Mathf.Lerp(lights.intensity, 0, Time.deltaTime * 10f);
+                    light.intensity = Mathf.Lerp(light.intensity, 0, Time.deltaTime * 10f);
                 }
             }
         }

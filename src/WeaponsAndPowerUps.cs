@@ -37,7 +37,7 @@ public class WeaponsAndPowerUps : MonoBehaviour {
     /// <summary>
     /// Starts at 7 so the first power-up appears after about 3 seconds rather than the full 10.
     /// </summary>
-    float tim = 7;
+    float powerUpTimer = 7;
     public float Timer_Power_DoubleDamage;
     public float Timer_Power_DoubleSpeed;
 
@@ -82,10 +82,10 @@ public class WeaponsAndPowerUps : MonoBehaviour {
             return;
         }
 
-        tim += Time.deltaTime;
-        if (tim > 10)
+        powerUpTimer += Time.deltaTime;
+        if (powerUpTimer > 10)
         {
-            tim = 0;
+            powerUpTimer = 0;
             // Every 10 seconds one random entry of PU is activated; an empty PU array would throw
             // here.
             PU[Random.Range(0, PU.Length)].gameObject.SetActive(true);
@@ -179,8 +179,8 @@ public class WeaponsAndPowerUps : MonoBehaviour {
 
                 if (hit.transform.CompareTag("AiCar"))
                 {
-                    RCC_AICarController G = hit.transform.GetComponent<RCC_AICarController>();
-                    PlayerHandler.DoDamageToAiCar(G, 1);
+                    RCC_AICarController aiCar = hit.transform.GetComponent<RCC_AICarController>();
+                    PlayerHandler.DoDamageToAiCar(aiCar, 1);
                 }
 
             }
@@ -293,8 +293,6 @@ public class WeaponsAndPowerUps : MonoBehaviour {
 
         if (SelectedWeapon != Weapons.Laser)
             return;
-
-        WeaponReady_Laser = false;
 
         WeaponReady_Laser = false;
         LaserActive = true;
