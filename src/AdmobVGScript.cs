@@ -50,10 +50,9 @@ public class AdmobVGScript : MonoBehaviour
     public void InitIntersetialAd()
     {
 
-        string idIntersetial = _VGAdsIdScript._AdmobAndroidIntersetialID;
-        interstitial = new InterstitialAd(idIntersetial);
-        AdRequest ad = new AdRequest.Builder().Build();
-        interstitial.LoadAd(ad);
+        interstitial = new InterstitialAd(_VGAdsIdScript._AdmobAndroidIntersetialID);
+        AdRequest request = new AdRequest.Builder().Build();
+        interstitial.LoadAd(request);
         interstitial.OnAdClosed += _interstitial_OnAdClosed;
         interstitial.OnAdFailedToLoad += _interstitial_OnAdFailedToLoad;
         interstitial.OnAdLeavingApplication += _interstitial_OnAdLeavingApplication;

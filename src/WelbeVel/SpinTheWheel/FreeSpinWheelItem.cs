@@ -18,17 +18,17 @@ namespace WelbeVel.SpinTheWheel
         public bool UseRandomAmount = true;
         public int Amount = 3;
 
-        private int randomItem;
+        private int awardedSpins;
 
         public override string PopupMessage
         {
             get
             {
-                // randomItem holds the amount from the last GetReward call; the wording depends on
+                // awardedSpins holds the amount from the last GetReward call; the wording depends on
                 // it.
-                if(randomItem > 1)
-                    return randomItem + " Free Spin Reward";
-                return randomItem + " Free spins";
+                if(awardedSpins > 1)
+                    return awardedSpins + " Free Spin Reward";
+                return awardedSpins + " Free spins";
             }
         }
 
@@ -41,12 +41,12 @@ namespace WelbeVel.SpinTheWheel
         public override void GetReward()
         {
             // The random float is rounded. With Amount 3 this yields 1, 2 or 3.
-            randomItem = UseRandomAmount ? Mathf.RoundToInt(UnityEngine.Random.Range(1f, this.Amount)) : this.Amount;
+            awardedSpins = UseRandomAmount ? Mathf.RoundToInt(UnityEngine.Random.Range(1f, this.Amount)) : this.Amount;
             if (SpinTheWheelObject != null)
             {
                 // Goes through the SpinCount setter, so the counter updates and the value is
                 // saved.
-                SpinTheWheelObject.SpinCount = (int)SpinTheWheelObject.SpinCount + randomItem;
+                SpinTheWheelObject.SpinCount = SpinTheWheelObject.SpinCount + awardedSpins;
             }
             else
                 Debug.LogError("Spin The Wheel Object is NULL");

@@ -26,7 +26,6 @@ namespace WelbeVel.SpinTheWheel
         
         public override void GetReward()
         {
-            UnityEngine.Transform transform = (WinningItem) ? WinningItem.transform : this.transform;
             // Cash is changed first, then the update event is raised so displays refresh.
             PlayerManager.Player_Cash += Amount;
             EventManager.CashUpdated();
