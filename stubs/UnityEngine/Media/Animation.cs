@@ -45,7 +45,7 @@ namespace UnityEngine
 		List<AnimationState> states = new List<AnimationState>();
 
 		// States are plain objects: a copied component (Instantiate) gets its own.
-		List<AnimationState> S
+		List<AnimationState> States
 		{
 			get
 			{
@@ -60,16 +60,16 @@ namespace UnityEngine
 			set { defaultClip = value; if (value != null && this[value.name] == null) AddClip(value, value.name); }
 		}
 
-		public AnimationState this[string name] => S.Find(s => s.name == name);
+		public AnimationState this[string name] => States.Find(s => s.name == name);
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			var s = this[newName];
-			if (s == null) S.Add(s = new AnimationState { owner = this, name = newName });
+			if (s == null) States.Add(s = new AnimationState { owner = this, name = newName });
 			s.clip = clip;
 		}
 
-		public bool isPlaying => S.Exists(s => s.enabled);
+		public bool isPlaying => States.Exists(s => s.enabled);
 		public bool IsPlaying(string name) => this[name]?.enabled == true;
 
 		public bool Play() => defaultClip != null && Play(defaultClip.name);
@@ -77,7 +77,7 @@ namespace UnityEngine
 		{
 			var s = this[animation];
 			if (s == null) return false;
-			foreach (var o in S) if (o != s) Halt(o);
+			foreach (var o in States) if (o != s) Halt(o);
 			// A state played backwards from its start begins at its end.
 			if (!s.enabled && s.speed < 0f && s.time <= 0f) s.time = s.length;
 			s.enabled = true;
@@ -87,16 +87,16 @@ namespace UnityEngine
 		public void Stop(string name) { var s = this[name]; if (s != null) Halt(s); }
 		static void Halt(AnimationState s) { s.enabled = false; s.time = 0f; }
 
-		public void Rewind() { foreach (var s in S) s.time = 0f; }
+		public void Rewind() { foreach (var s in States) s.time = 0f; }
 
-		public IEnumerator GetEnumerator() => S.ToArray().GetEnumerator();
+		public IEnumerator GetEnumerator() => States.ToArray().GetEnumerator();
 
 		void OnEnable() { if (playAutomatically) Play(); }
 
 		void Update()
 		{
 			float dt = Time.deltaTime;
-			foreach (var s in S)
+			foreach (var s in States)
 			{
 				if (!s.enabled) continue;
 				s.time += dt * s.speed;

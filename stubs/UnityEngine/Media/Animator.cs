@@ -19,7 +19,7 @@ namespace UnityEngine
 		class Store
 		{
 			public Animator owner;
-			public Dictionary<string, object> p = new Dictionary<string, object>();
+			public Dictionary<string, object> parameters = new Dictionary<string, object>();
 			public Vector3[] ikPos = new Vector3[4];
 			public Quaternion[] ikRot = new Quaternion[4];
 			public float[] ikPosW = new float[4], ikRotW = new float[4];
@@ -29,7 +29,7 @@ namespace UnityEngine
 		Store store;
 
 		// Kept in one plain object so a copied component (Instantiate) gets its own copy.
-		Store D
+		Store Data
 		{
 			get
 			{
@@ -37,36 +37,36 @@ namespace UnityEngine
 				else if (store.owner != this)
 				{
 					var o = store;
-					store = new Store { owner = this, p = new Dictionary<string, object>(o.p), ikPos = (Vector3[])o.ikPos.Clone(), ikRot = (Quaternion[])o.ikRot.Clone(),
+					store = new Store { owner = this, parameters = new Dictionary<string, object>(o.parameters), ikPos = (Vector3[])o.ikPos.Clone(), ikRot = (Quaternion[])o.ikRot.Clone(),
 						ikPosW = (float[])o.ikPosW.Clone(), ikRotW = (float[])o.ikRotW.Clone(), state = o.state, stateTime = o.stateTime };
 				}
 				return store;
 			}
 		}
 
-		T Get<T>(string n) => D.p.TryGetValue(n, out var v) && v is T t ? t : default;
+		T Get<T>(string n) => Data.parameters.TryGetValue(n, out var v) && v is T t ? t : default;
 
-		public void SetBool(string name, bool value) => D.p[name] = value;
+		public void SetBool(string name, bool value) => Data.parameters[name] = value;
 		public bool GetBool(string name) => Get<bool>(name);
 		// A trigger stays set until reset (no state machine consumes it here); GetBool reads it.
-		public void SetTrigger(string name) => D.p[name] = true;
+		public void SetTrigger(string name) => Data.parameters[name] = true;
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
-			D.state = stateName;
-			D.stateTime = float.IsInfinity(normalizedTime) ? 0f : normalizedTime;
+			Data.state = stateName;
+			Data.stateTime = float.IsInfinity(normalizedTime) ? 0f : normalizedTime;
 		}
 
 		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
 			=> Play(stateName, layer, normalizedTimeOffset);
 
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = D.state, normalizedTime = D.stateTime };
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = Data.state, normalizedTime = Data.stateTime };
 
-		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) => D.ikPos[(int)goal] = goalPosition;
-		public Vector3 GetIKPosition(AvatarIKGoal goal) => D.ikPos[(int)goal];
-		public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) => D.ikRot[(int)goal] = goalRotation;
-		public void SetIKPositionWeight(AvatarIKGoal goal, float value) => D.ikPosW[(int)goal] = Mathf.Clamp01(value);
-		public float GetIKPositionWeight(AvatarIKGoal goal) => D.ikPosW[(int)goal];
-		public void SetIKRotationWeight(AvatarIKGoal goal, float value) => D.ikRotW[(int)goal] = Mathf.Clamp01(value);
+		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) => Data.ikPos[(int)goal] = goalPosition;
+		public Vector3 GetIKPosition(AvatarIKGoal goal) => Data.ikPos[(int)goal];
+		public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) => Data.ikRot[(int)goal] = goalRotation;
+		public void SetIKPositionWeight(AvatarIKGoal goal, float value) => Data.ikPosW[(int)goal] = Mathf.Clamp01(value);
+		public float GetIKPositionWeight(AvatarIKGoal goal) => Data.ikPosW[(int)goal];
+		public void SetIKRotationWeight(AvatarIKGoal goal, float value) => Data.ikRotW[(int)goal] = Mathf.Clamp01(value);
 	}
 }

@@ -87,17 +87,17 @@ namespace UnityEngine
 
 	public class Mesh : Object
 	{
-		Vector3[] v = new Vector3[0], n = new Vector3[0];
-		Vector2[] u = new Vector2[0];
-		int[] t = new int[0];
+		Vector3[] m_Vertices = new Vector3[0], m_Normals = new Vector3[0];
+		Vector2[] m_UV = new Vector2[0];
+		int[] m_Triangles = new int[0];
 
 		// Like the engine, the arrays are copied in and out.
-		public Vector3[] vertices { get => (Vector3[])v.Clone(); set => v = (Vector3[])value.Clone(); }
-		public Vector3[] normals { get => (Vector3[])n.Clone(); set => n = (Vector3[])value.Clone(); }
-		public Vector2[] uv { get => (Vector2[])u.Clone(); set => u = (Vector2[])value.Clone(); }
-		public int[] triangles { get => (int[])t.Clone(); set => t = (int[])value.Clone(); }
+		public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set => m_Vertices = (Vector3[])value.Clone(); }
+		public Vector3[] normals { get => (Vector3[])m_Normals.Clone(); set => m_Normals = (Vector3[])value.Clone(); }
+		public Vector2[] uv { get => (Vector2[])m_UV.Clone(); set => m_UV = (Vector2[])value.Clone(); }
+		public int[] triangles { get => (int[])m_Triangles.Clone(); set => m_Triangles = (int[])value.Clone(); }
 
-		public void Clear() { v = new Vector3[0]; n = new Vector3[0]; u = new Vector2[0]; t = new int[0]; }
+		public void Clear() { m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_UV = new Vector2[0]; m_Triangles = new int[0]; }
 	}
 
 	public class MeshFilter : Component
